@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Closing dialogue that adds nothing to the base behaviour.
+/// </summary>
+public class FontesPoluicaoF1End : DialogueController
+{
+
+    public override void Init()
+    {
+        base.Init();
+    }
+
+    public override void Exit()
+    {
+        base.Exit();
+    }
+
+    public override void NextDialogue()
+    {
+        base.NextDialogue();
+    }
+}

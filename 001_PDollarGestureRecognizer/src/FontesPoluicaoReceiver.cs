@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Station that absorbs items thrown at it, reporting its own expected type so the item can judge
+/// the match.
+/// </summary>
+public class FontesPoluicaoReceiver : MonoBehaviour
+{
+    public FontesDePoluicaoTipo fonteEsperada;
+    public Transform particlePosition;
+
+    private void OnTriggerEnter(Collider collider)
+    {
+        FontesPoluicaoObject objtest = collider.GetComponent<FontesPoluicaoObject>();
+        // On tablet only thrown items count; otherwise an item carried into the station is
+        // absorbed too.
+        if (objtest != null)
+            if (GameController.VersaoTablet ? objtest.CurrentState == FontesPoluicaoObject.State.Throwed : objtest.CurrentState == FontesPoluicaoObject.State.Throwed || objtest.CurrentState == FontesPoluicaoObject.State.Collected)
+                objtest.Absorb(fonteEsperada, transform.position - Vector3.forward, particlePosition.position);
+    }
+}

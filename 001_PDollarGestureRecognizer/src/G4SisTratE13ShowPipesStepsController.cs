@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Builds the 5 by 5 tutorial board and shows it for timeDelay seconds.
+/// </summary>
+public class G4SisTratE13ShowPipesStepsController : GuideEventController
+{
+    [Range(0f, 5)]
+    public float timeDelay;
+
+    G4SistTratamentoController manager;
+    public override void LoadEvent()
+    {
+        base.LoadEvent();
+
+        manager = (G4SistTratamentoController)MiniGameManager;
+
+        manager.tutorialLevelConfig = new G4SisTratLevelConfig
+        {
+            Collums = 5,
+            Rows = 5,
+            SpecialPipes = 5,
+            Steps = 4,
+        };
+
+        // Every index from 0 to 4 is marked as an extra step.
+        List<int> extraSteps = new List<int>() { 0, 1, 2, 3, 4 };
+
+        manager.CreateStageTutorial(0, extraSteps, false);
+    }
+
+    public override void StartEvent()
+    {
+        base.StartEvent();
+
+        // Finishes on its own after timeDelay, with no player input.
+        LeanTween.delayedCall(timeDelay, EventFinished);
+    }
+
+    public override void OnSkip()
+    {
+        manager = (G4SistTratamentoController)MiniGameManager;
+        // Fetched again because a skip can come before LoadEvent.
+        manager.DeleteTutorialStructure();
+
+        base.EventFinished();
+    }
+}

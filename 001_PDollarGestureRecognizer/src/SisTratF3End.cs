@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// End-of-phase-3 dialogue. Every override only calls the base method.
+/// </summary>
+public class SisTratF3End : DialogueController
+{
+
+    public override void Init()
+    {
+        base.Init();
+    }
+
+    public override void Exit()
+    {
+        base.Exit();
+    }
+    public override void NextDialogue()
+    {
+        base.NextDialogue();
+    }
+}
