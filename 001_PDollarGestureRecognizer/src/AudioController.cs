@@ -45,7 +45,7 @@ public class AudioController : LocalMonoBehaviour
 	{
 		// If no reference has this code, reference is null and the setup below throws before
 		// anything plays.
-		AudioCode code = audioEvent;
+		AudioEvent code = audioEvent;
 		AudioReference reference = GetAudioReference (code);
 		// When every source is in use, the sound is dropped without any report to the caller.
 		AudioSourceReference source = sources.FirstOrDefault (x => !x.IsBusy && !x.IsPlaying);
@@ -79,7 +79,7 @@ public class AudioController : LocalMonoBehaviour
 
 	public void PlayOneShot (AudioEvent audioEvent, Action onFinished)
 	{
-		AudioCode code = audioEvent;
+		AudioEvent code = audioEvent;
 		AudioReference reference = GetAudioReference (code);
 		AudioSourceReference source = sources.FirstOrDefault (x => !x.IsBusy && !x.IsPlaying);
 
@@ -112,7 +112,7 @@ public class AudioController : LocalMonoBehaviour
 
 	public int PlayLoop (AudioEvent audioEvent)
 	{
-		AudioCode code = audioEvent;
+		AudioEvent code = audioEvent;
 		AudioReference reference = GetAudioReference (code);
 		// Paused sources are skipped as well. A paused loop is not playing, so without this check
 		// it could be taken and its loop lost.
@@ -144,7 +144,7 @@ public class AudioController : LocalMonoBehaviour
 		return sources.IndexOf (source);
 	}
 
-	private AudioReference GetAudioReference (AudioCode code)
+	private AudioReference GetAudioReference (AudioEvent code)
 	{
 		return audios.FirstOrDefault (x => x.Code == code);
 	}

@@ -24,7 +24,7 @@ public class AudioSourceReference
 public class AudioReference
 {
 	public string Name;
-	public AudioCode Code;
+	public AudioEvent Code;
 	public List<AudioClip> ClipsMobile;
 	public List<AudioClip> ClipsPC;
 

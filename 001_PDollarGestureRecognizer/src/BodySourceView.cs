@@ -1,4 +1,5 @@
 using Windows.Kinect;
+using KinectJoint = Windows.Kinect.Joint;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;

@@ -14,7 +14,6 @@ public class Finger
         this.proximal = new Joint(proximal, proximalClose);
         this.intermediate = new Joint(intermediate, intermediateClose);
     }
-}
 
 public class Joint
 {
@@ -34,4 +33,5 @@ public class Joint
             openRotation = joint.localRotation;
         closeRotation = close;
     }
+}
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Microsoft.Kinect.Face;
 using Windows.Kinect;
+using Vector4 = UnityEngine.Vector4;
 
 public class KinectCharacter : LocalMonoBehaviour {
     public PlayerCharHolder maleChar;

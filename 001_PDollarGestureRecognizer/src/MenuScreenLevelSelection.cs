@@ -53,8 +53,8 @@ public class MenuScreenLevelSelection : MenuScreenBase {
 				var lastPerformaceOfTheGame = performaceOfTheGame.OrderByDescending(x => x.Level).First();
 				click = lastPerformaceOfTheGame.Level + 1;
 
-				// Free mode opens once level index 2 has a scored run.
-				unlockFreeMode = lastPerformaceOfTheGame.Level == 2;
+				// Free mode opens once level index 2, or the free level itself, has a scored run.
+				unlockFreeMode = lastPerformaceOfTheGame.Level >= 2;
 			}
 		}
 

@@ -268,15 +268,15 @@ public class TutorialController : LocalMonoBehaviour
     // Each slot is indexed by the CharTalking value, so the enum values must stay below the array
     // length of 10. The sheet order of TEX_Retratos and TEX_Personagens must match these indices,
     // and a sheet with fewer sprites throws here.
-    charSprites[(int)CharTalking.MrGovelo]        = retraits[0];
-    charSprites[(int)CharTalking.VinhoMaster]     = retraits[1];
-    charSprites[(int)CharTalking.Aranha1]         = retraits[2];
-    charSprites[(int)CharTalking.GeraldoRoderico] = retraits[3];
-    charSprites[(int)CharTalking.Mayra]           = charsSprites[0];
-    charSprites[(int)CharTalking.Betinho]         = charsSprites[1];
-    charSprites[(int)CharTalking.MateusLeis]      = charsSprites[2];
-    charSprites[(int)CharTalking.Aranha2]         = charsSprites[3];
-    charSprites[(int)CharTalking.Mel]             = charsSprites[4];
+    charSprites[(int)CharTalking.Cavaleira1]      = retraits[0];
+    charSprites[(int)CharTalking.Cavaleira2]      = retraits[1];
+    charSprites[(int)CharTalking.Liliana]         = retraits[2];
+    charSprites[(int)CharTalking.Pintamonstro]    = retraits[3];
+    charSprites[(int)CharTalking.Shimazu]         = charsSprites[0];
+    charSprites[(int)CharTalking.Rock]            = charsSprites[1];
+    charSprites[(int)CharTalking.Kazuko]          = charsSprites[2];
+    charSprites[(int)CharTalking.Bell]            = charsSprites[3];
+    charSprites[(int)CharTalking.Leild]           = charsSprites[4];
     charSprites[4]                                = charsSprites[5];
 
     int maxLenImages = 0;

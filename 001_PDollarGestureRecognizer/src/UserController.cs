@@ -180,18 +180,18 @@ public class UserController : LocalMonoBehaviour
         private const string FileName = "_UserIdControll.xml";
 
         /// <summary>
-        /// Constructing writes the file right away.
+        /// The serializer also constructs through here when reading the file back, so the first
+        /// save is made by Load.
         /// </summary>
         public UserIdControll()
         {
             CreatedOn = DateTime.Now;
-            Save();
         }
 
-        public int LastID { get; private set; }
+        public int LastID { get; set; }
 
         public DateTime CreatedOn { get; set; }
-        public DateTime EditedOn { get; private set; }
+        public DateTime EditedOn { get; set; }
 
         public void AddSave()
         {
@@ -217,7 +217,9 @@ public class UserController : LocalMonoBehaviour
                         return userIdControl;
                 }
             }
-            return new UserIdControll();
+            UserIdControll created = new UserIdControll();
+            created.Save();
+            return created;
         }
     }
 }

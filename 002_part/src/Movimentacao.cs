@@ -4,6 +4,8 @@ using UnityEngine;
 [System.Serializable]
 public partial class Movimentacao : UnityEngine.MonoBehaviour
 {
+    public float velocidade;
+
     /// <summary>
     /// Default speed of 5 units per second; a value set in the Inspector for this serialized field
     /// replaces it when Unity deserializes the component.

@@ -1,0 +1,27 @@
+public enum AudioEvent
+{
+    All_Damage,
+    All_EndGame,
+    All_StartCount,
+    G1_AreaFineshed,
+    G1_CloseHand,
+    G1_Drawing,
+    G1_Error,
+    G1_GrowUpFauna,
+    G1_RemoveTrashOfWater,
+    G1_Success,
+    G2_CrackStart,
+    G2_HealCrackKinect,
+    G2_RecoveringLife,
+    G3_HitObjects,
+    G3_ObjectDestroid,
+    G3_ObjectDrop,
+    G3_SpawnObject,
+    G4_FillWater,
+    G5_HoldObject,
+    G5_SpawnObject,
+    Menu_Back,
+    Menu_Cancel,
+    Menu_Confirm,
+    Menu_MouseOver
+}

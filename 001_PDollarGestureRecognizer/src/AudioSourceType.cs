@@ -1,0 +1,5 @@
+public enum AudioSourceType
+{
+    singleClip,
+    multiplesClips
+}

@@ -1,0 +1,6 @@
+public enum CameraType
+{
+    Main,
+    Canvas,
+    Other
+}

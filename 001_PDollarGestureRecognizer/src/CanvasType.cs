@@ -1,0 +1,9 @@
+public enum CanvasType
+{
+    gameCanvas,
+    sceneCanvas,
+    defaultCanvas,
+    menuCanvas,
+    popUpCanvas,
+    mouseCanvas
+}

@@ -1,0 +1,5 @@
+public enum CharAchor
+{
+    Left,
+    Right
+}

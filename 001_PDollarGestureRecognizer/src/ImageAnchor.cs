@@ -1,0 +1,12 @@
+public enum ImageAnchor
+{
+    LowerLeft,
+    LowerCenter,
+    LowerRight,
+    UpperLeft,
+    UpperCenter,
+    UpperRight,
+    MiddleLeft,
+    MiddleCenter,
+    MiddleRight
+}

@@ -1,0 +1,228 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Windows.Kinect;
+
+namespace Host
+{
+    /// <summary>
+    /// The player: sets the folders, registers the scene builders and the placeholder art, loads the
+    /// first scene and turns typed commands into input and frames.
+    /// </summary>
+    public static class GameHost
+    {
+        public static bool Kinect { get; private set; }
+        public static bool Quit { get; private set; }
+
+        /// <summary>
+        /// Starts the game as a new run of the program would: the engine and the game's static state
+        /// are reset, then SCENE is loaded and one frame runs.
+        /// </summary>
+        public static void Start(string dataDir, bool kinect, string scene)
+        {
+            Kinect = kinect;
+            Quit = false;
+            foreach (GameObject go in GameObject.All.Where(x => x && x.transform.parent == null).ToList())
+                UnityEngine.Object.DestroyImmediate(go);
+            Input.SetMouse(Vector3.zero, false);
+            Input.SetAcceleration(Vector3.zero);
+            KinectFeed.Reset();
+            KinectFeed.SensorConnected = kinect;
+            ResetGameStatics();
+
+            Application.dataPath = FindGameFolder();
+            Application.persistentDataPath = System.IO.Path.GetFullPath(dataDir ??
+                System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".water-minigames"));
+
+            Art.Register();
+            Scenes.Register();
+
+            SceneManager.LoadSceneNow(scene);
+            PlayerLoop.RunFrame();
+        }
+
+        /// <summary>
+        /// Runs one typed command (PLAN.md); returns what it prints.
+        /// </summary>
+        public static string Execute(string line)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return string.Empty;
+
+            string output = string.Empty;
+            switch (words[0])
+            {
+                case "wait":
+                    PlayerLoop.RunSeconds(Number(words[1]));
+                    break;
+                case "click":
+                    Click(string.Join(" ", words.Skip(1)));
+                    break;
+                case "key":
+                    KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+                    Input.SetKey(key, true);
+                    PlayerLoop.RunFrame();
+                    Input.SetKey(key, false);
+                    PlayerLoop.RunFrame();
+                    break;
+                case "mouse":
+                    bool held = words.Length > 3 ? words[3] == "down" : Input.GetMouseButton(0);
+                    Input.SetMouse(new Vector3(Number(words[1]), Number(words[2]), 0), held);
+                    PlayerLoop.RunFrame();
+                    break;
+                case "drag":
+                    for (int i = 1; i + 1 < words.Length; i += 2)
+                    {
+                        Input.SetMouse(new Vector3(Number(words[i]), Number(words[i + 1]), 0), true);
+                        PlayerLoop.RunFrame();
+                    }
+                    Input.SetMouse(Input.mousePosition, false);
+                    PlayerLoop.RunFrame();
+                    break;
+                case "type":
+                    Find(words[1]).GetComponent<InputField>().text = string.Join(" ", words.Skip(2));
+                    PlayerLoop.RunFrame();
+                    break;
+                case "tilt":
+                    Input.SetAcceleration(new Vector3(Number(words[1]), Number(words[2]), 0));
+                    PlayerLoop.RunFrame();
+                    break;
+                case "body":
+                case "joint":
+                case "hand":
+                case "face":
+                    KinectCommand(words);
+                    PlayerLoop.RunFrame();
+                    break;
+                case "show":
+                    output = Show();
+                    break;
+                case "quit":
+                    Application.Quit();
+                    Quit = true;
+                    break;
+                default:
+                    output = "Unknown command: " + words[0] + "\n";
+                    break;
+            }
+
+            Console.Write(output);
+            return output;
+        }
+
+        static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+
+        /// <summary>
+        /// The active object named NAME, the latest one when several share the name.
+        /// </summary>
+        public static GameObject Find(string name)
+        {
+            GameObject found = GameObject.All.LastOrDefault(x => x && x.activeInHierarchy && x.name == name);
+            if (found == null) throw new ArgumentException("No active object named " + name);
+            return found;
+        }
+
+        /// <summary>
+        /// Pointer enter, down, up and click on the object, as the event system sends them.
+        /// </summary>
+        static void Click(string name)
+        {
+            GameObject target = Find(name);
+            var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+            foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerEnterHandler>()) handler.OnPointerEnter(data);
+            foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>()) handler.OnPointerDown(data);
+            foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) handler.OnPointerUp(data);
+            foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) handler.OnPointerClick(data);
+            PlayerLoop.RunFrame();
+        }
+
+        static void KinectCommand(string[] words)
+        {
+            if (!Kinect) throw new InvalidOperationException(words[0] + " needs --kinect");
+            switch (words[0])
+            {
+                case "body":
+                    KinectFeed.BodyTracked = words[1] == "on";
+                    break;
+                case "joint":
+                    KinectFeed.BodyTracked = true;
+                    KinectFeed.SetJoint((JointType)Enum.Parse(typeof(JointType), words[1], true), Number(words[2]), Number(words[3]), Number(words[4]));
+                    break;
+                case "hand":
+                    KinectFeed.SetHand(words[1] == "Right", (HandState)Enum.Parse(typeof(HandState), words[2], true));
+                    break;
+                case "face":
+                    var closed = words[1] == "closed" ? Microsoft.Kinect.Face.DetectionResult.Yes : Microsoft.Kinect.Face.DetectionResult.No;
+                    KinectFeed.SetFace(Microsoft.Kinect.Face.FaceProperty.LeftEyeClosed, closed);
+                    KinectFeed.SetFace(Microsoft.Kinect.Face.FaceProperty.RightEyeClosed, closed);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// What the screen shows: the scene, active texts, active buttons and the world objects with
+        /// colliders at their screen points.
+        /// </summary>
+        public static string Show()
+        {
+            var text = new StringBuilder();
+            text.AppendLine("scene " + SceneManager.GetActiveScene().name);
+
+            foreach (GameObject go in GameObject.All.Where(x => x && x.activeInHierarchy))
+            {
+                foreach (Text label in go.GetComponents<Text>().Where(x => x.enabled && !string.IsNullOrEmpty(x.text)))
+                    text.AppendLine("text " + go.name + ": " + label.text.Replace("\n", " ").Trim());
+                foreach (TMPro.TMP_Text label in go.GetComponents<TMPro.TMP_Text>().Where(x => x.enabled && !string.IsNullOrEmpty(x.text)))
+                    text.AppendLine("text " + go.name + ": " + label.text.Replace("\n", " ").Trim());
+                foreach (Button button in go.GetComponents<Button>())
+                    text.AppendLine("button " + go.name + (button.interactable ? string.Empty : " (locked)"));
+                foreach (InputField field in go.GetComponents<InputField>())
+                    text.AppendLine("field " + go.name + ": " + field.text);
+                foreach (Toggle toggle in go.GetComponents<Toggle>())
+                    text.AppendLine("toggle " + go.name + (toggle.isOn ? " on" : " off"));
+                if (go.GetComponent<Collider>() != null && Camera.main != null)
+                {
+                    Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);
+                    text.AppendLine(string.Format(CultureInfo.InvariantCulture, "object {0} at {1:0} {2:0}", go.name, point.x, point.y));
+                }
+            }
+            return text.ToString();
+        }
+
+        /// <summary>
+        /// The game folder beside the host (Application.dataPath): where Resources/ lies.
+        /// </summary>
+        static string FindGameFolder()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string candidate = System.IO.Path.Combine(dir.FullName, "001_PDollarGestureRecognizer");
+                if (Directory.Exists(candidate)) return candidate;
+            }
+            throw new DirectoryNotFoundException("001_PDollarGestureRecognizer not found above " + AppContext.BaseDirectory);
+        }
+
+        /// <summary>
+        /// A new run of the program starts with the game's static fields as their initialisers set
+        /// them.
+        /// </summary>
+        static void ResetGameStatics()
+        {
+            foreach (Type type in typeof(GameController).Assembly.GetTypes().Where(x => !x.IsGenericTypeDefinition))
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+                type.TypeInitializer?.Invoke(null, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    /// <summary>
+    /// One builder per scene that has landed; the mini-game scenes come with their own work.
+    /// </summary>
+    internal static class Scenes
+    {
+        public static void Register()
+        {
+            SceneManager.RegisterBuilder(ScenesName.SCN_Menu.ToString(), MenuScene.Build);
+            SceneManager.RegisterBuilder(ScenesName.SCN_Introducao.ToString(), DialogueScenes.BuildIntro);
+            SceneManager.RegisterBuilder(ScenesName.SCN_Encerramento.ToString(), DialogueScenes.BuildEnding);
+        }
+    }
+}
