@@ -147,14 +147,14 @@ namespace Game.Tests
             game.Run("click #UserButton_0", "click Intro", "wait 5.5");
             Assert.Contains("scene SCN_Introducao", game.Show());
             var intro = game.Find<IntroducaoController>();
-            Assert.Null(intro.backgroundImage.overrideSprite);
+            Assert.Equal("TEX_Introducao_Fundo_1", intro.backgroundImage.overrideSprite.name);
 
             game.Run("wait 0.3");
             string typed = game.Show().Split('\n').First(x => x.StartsWith("text Dialogue Text:"));
             Assert.True(typed.Length < "text Dialogue Text: Esta é uma cidade cortada por um rio.".Length);
             Assert.StartsWith("text Dialogue Text: Esta", typed);
 
-            game.Run("wait 9");
+            game.Run("wait 11");
             Assert.Equal("TEX_Introducao_Fundo_2", intro.backgroundImage.overrideSprite.name);
             game.Run("wait 20");
             string screen = game.Show();
