@@ -19,10 +19,10 @@ public class G4SistTratamentoController : MiniGameController
     #region Variables
     #region Public Variables
     /// <summary>
-    /// Level configs are indexed by the current mini-game level, so the kinect list must hold at
+    /// Level configs are indexed by the current mini-game level, so each version's list must hold at
     /// least one entry per level.
     /// </summary>
-    public G4SisTratConfig CurrentLevelConfigs => kinectLevelsConfig[GameController.CurrentMiniGameLevel];
+    public G4SisTratConfig CurrentLevelConfigs => GameController.VersaoTablet ? mobileLevelsConfig[GameController.CurrentMiniGameLevel] : kinectLevelsConfig[GameController.CurrentMiniGameLevel];
     /// <summary>
     /// Tutorial config wins over debug config, which wins over the staged config; outside dialogue
     /// and debug, levelStage must stay inside the Config list of the current level.
@@ -384,7 +384,7 @@ public class G4SistTratamentoController : MiniGameController
         CreateStructure();
 
         // Kept in a field so SystemCompleted can score the fill of the path pipes.
-        selectedPipesID = _pathFinder.GetPath(Collums, Rows, Steps).stepsRegister;
+        selectedPipesID = _pathFinder.GetPath(Collums, Rows, Steps, -1).stepsRegister;
 
 
         #region Pipe Placement

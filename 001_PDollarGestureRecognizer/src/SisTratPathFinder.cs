@@ -55,6 +55,7 @@ public class SisTratPathFinder : MonoBehaviour
             collums = c;
             lines = l;
             _stepsNecessary = s;
+            _size = collums * lines;
             _lastPipe = collums - 1;
             // Run in depth-first mode so the search stops at the first valid route.
             TestPath(path, true);

@@ -1,0 +1,6 @@
+public enum FillOriginHorizontal
+{
+    none,
+    left,
+    right
+}

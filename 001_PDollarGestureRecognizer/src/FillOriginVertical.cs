@@ -1,0 +1,6 @@
+public enum FillOriginVertical
+{
+    none,
+    top,
+    bottom
+}
