@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Collider, BoxCollider, SphereCollider, MeshCollider and Bounds (outside engine code): shapes for raycasts only.
+// Stand-in for Unity's UnityEngine.Collider, BoxCollider and Bounds (outside engine code): shapes for raycasts only.
 using System;
 
 namespace UnityEngine
@@ -72,38 +72,6 @@ namespace UnityEngine
             return true;
         }
     }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5F;
-
-        private float WorldRadius
-        {
-            get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
-        }
-
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * (2F * WorldRadius));
-
-        internal override bool Raycast(Ray ray, float maxDistance, out RaycastHit hit)
-        {
-            hit = default;
-            Vector3 c = transform.TransformPoint(center), oc = ray.origin - c;
-            float r = WorldRadius, b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r;
-            float disc = b * b - q;
-            if (q <= 0F || disc < 0F) return false;   // starts inside, or misses
-            float t = -b - (float)Math.Sqrt(disc);
-            if (t < 0F || t > maxDistance) return false;
-            hit.collider = this;
-            hit.distance = t;
-            hit.point = ray.GetPoint(t);
-            hit.normal = (hit.point - c).normalized;
-            return true;
-        }
-    }
-
-    /// <summary>No mesh shapes here: rays never hit a mesh collider.</summary>
-    public class MeshCollider : Collider { }
 
     public struct Bounds
     {
