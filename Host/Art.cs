@@ -42,6 +42,7 @@ namespace Host
             go.transform.SetParent(parent.transform, false);
             AudioSource source = go.AddComponent<AudioSource>();
             source.clip = Clip("SFX_" + name);
+            source.playOnAwake = false;
             return source;
         }
 

@@ -56,6 +56,25 @@ namespace Host
             if (words.Length == 0) return string.Empty;
 
             string output = string.Empty;
+            try
+            {
+                output = Run(words);
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidOperationException)
+            {
+                output = "Can't " + line.Trim() + ": " + e.Message + "\n";
+            }
+
+            Console.Write(output);
+            return output;
+        }
+
+        /// <summary>
+        /// Carries out one command; throws when it names no object or can't be read.
+        /// </summary>
+        static string Run(string[] words)
+        {
+            string output = string.Empty;
             switch (words[0])
             {
                 case "wait":
@@ -111,8 +130,6 @@ namespace Host
                     output = "Unknown command: " + words[0] + "\n";
                     break;
             }
-
-            Console.Write(output);
             return output;
         }
 
@@ -166,8 +183,8 @@ namespace Host
         }
 
         /// <summary>
-        /// What the screen shows: the scene, active texts, active buttons and the world objects with
-        /// colliders at their screen points.
+        /// What the screen shows: the scene, active texts, active buttons, the sounds playing and the
+        /// world objects with colliders at their screen points.
         /// </summary>
         public static string Show()
         {
@@ -186,6 +203,8 @@ namespace Host
                     text.AppendLine("field " + go.name + ": " + field.text);
                 foreach (Toggle toggle in go.GetComponents<Toggle>())
                     text.AppendLine("toggle " + go.name + (toggle.isOn ? " on" : " off"));
+                foreach (AudioSource source in go.GetComponents<AudioSource>().Where(x => x.audibleClip != null))
+                    text.AppendLine("sound " + go.name + ": " + source.audibleClip.name);
                 if (go.GetComponent<Collider>() != null && Camera.main != null)
                 {
                     Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);

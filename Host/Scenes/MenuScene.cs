@@ -31,6 +31,15 @@ namespace Host
             menu.btReturn.isBackBtn = true;
         }
 
+        /// <summary>
+        /// A plain button that plays the hover and click sounds of the effects holder.
+        /// </summary>
+        static Button Sounding(Button button)
+        {
+            button.gameObject.AddComponent<ButtonsAudioEffects>();
+            return button;
+        }
+
         static T Screen<T>(string name, Transform parent, Image background, Menus screen, Menus returnTo, Color color) where T : MenuScreenBase
         {
             T menu = Ui.Add<T>(name, parent, false);
@@ -51,11 +60,11 @@ namespace Host
             screen.prfMenuBtUserHolder.gameObject.SetActive(false);
             screen.userPanel_Active = Ui.Add<CanvasGroup>("Users Page A", t).gameObject.AddComponent<MenuUserSelectionPanel>();
             screen.userPanel_Other = Ui.Add<CanvasGroup>("Users Page B", t).gameObject.AddComponent<MenuUserSelectionPanel>();
-            screen.btLeft = Ui.Button("Users Left", t, "<");
-            screen.btRight = Ui.Button("Users Right", t, ">");
+            screen.btLeft = Sounding(Ui.Button("Users Left", t, "<"));
+            screen.btRight = Sounding(Ui.Button("Users Right", t, ">"));
             screen.usersDisplayed = 8;
             screen.goNoUser = Ui.Label("No User", t, "Nenhum jogador cadastrado.").gameObject;
-            Ui.Button("New User", t, "Novo jogador", screen.AddUser);
+            Sounding(Ui.Button("New User", t, "Novo jogador", screen.AddUser));
         }
 
         static void MainMenu(Transform parent, Image background)
@@ -130,9 +139,9 @@ namespace Host
             screen.txtSchoolYear = Ui.Field("Year", t);
             screen.useRightHand = Ui.Toggle("Right Hand", t, "Destro");
             screen.isBoy = Ui.Toggle("Boy", t, "Menino");
-            Ui.Button("Save", t, "Salvar", screen.ButtonSave);
-            screen.btDelete = Ui.Button("Delete Player", t, "Excluir", screen.ButtonDelete);
-            screen.btSwitch = Ui.Button("Switch", t, "Trocar jogador", screen.ButtonSwitch);
+            Sounding(Ui.Button("Save", t, "Salvar", screen.ButtonSave));
+            screen.btDelete = Sounding(Ui.Button("Delete Player", t, "Excluir", screen.ButtonDelete));
+            screen.btSwitch = Sounding(Ui.Button("Switch", t, "Trocar jogador", screen.ButtonSwitch));
         }
 
         static void SelectHand(Transform parent, Image background)

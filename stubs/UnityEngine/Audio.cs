@@ -31,6 +31,7 @@ namespace UnityEngine
         [NonSerialized] private float _start, _heldPosition;
         // One-shots overlap the main clip and end on their own; Pause holds what is left of them.
         [NonSerialized] private float _oneShotEnd = float.NegativeInfinity, _oneShotLeft;
+        [NonSerialized] private AudioClip _oneShotClip;
 
         private static float Now => Time.unscaledTime;
         private float Length => clip != null ? clip.length : 0F;
@@ -41,6 +42,9 @@ namespace UnityEngine
 
         /// <summary>True while the clip (or a one-shot) has not reached its end, and not paused.</summary>
         public bool isPlaying => !_paused && (MainPlaying || Now < _oneShotEnd);
+
+        /// <summary>Stand-in only, for the host: the clip heard now (the latest one-shot while it lasts), or null.</summary>
+        public AudioClip audibleClip => !isPlaying ? null : Now < _oneShotEnd ? _oneShotClip : clip;
 
         /// <summary>Playback position in seconds in the current clip.</summary>
         public float time
@@ -80,6 +84,7 @@ namespace UnityEngine
         {
             if (clip == null) return;
             _oneShotEnd = Math.Max(_oneShotEnd, Now + clip.length);
+            _oneShotClip = clip;
         }
 
         public void Stop()
