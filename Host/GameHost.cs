@@ -146,7 +146,7 @@ namespace Host
         }
 
         /// <summary>
-        /// Pointer enter, down, up and click on the object, as the event system sends them.
+        /// Pointer enter, down, up, click and exit on the object, as the event system sends them for a tap.
         /// </summary>
         static void Click(string name)
         {
@@ -156,6 +156,8 @@ namespace Host
             foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>()) handler.OnPointerDown(data);
             foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) handler.OnPointerUp(data);
             foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) handler.OnPointerClick(data);
+            // A touch that lifts also ends the hover.
+            foreach (var handler in target.GetComponents<UnityEngine.EventSystems.IPointerExitHandler>()) handler.OnPointerExit(data);
             PlayerLoop.RunFrame();
         }
 

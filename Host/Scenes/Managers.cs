@@ -92,7 +92,8 @@ namespace Host
                 });
             }
             audio.sources = new List<AudioSourceReference>();
-            for (int i = 0; i < 8; i++)
+            // Enough for every loop a mini-game keeps playing at once (a stroke's sound, each open crack).
+            for (int i = 0; i < 32; i++)
             {
                 audio.sources.Add(new AudioSourceReference { Source = Ui.Source("Effect Source " + i, audio.gameObject, null) });
             }

@@ -10,6 +10,7 @@ namespace UnityEngine
         private AnimatorStateInfo _state;
 
         public float speed = 1F;
+        public AnimatorCullingMode cullingMode;
         public RuntimeAnimatorController runtimeAnimatorController;
 
         public void SetBool(string name, bool value) { _parameters[name] = value; }
@@ -34,6 +35,8 @@ namespace UnityEngine
         /// <summary>Host-facing: the transform GetBoneTransform returns for the bone (what the avatar's rig maps it to).</summary>
         public void SetBoneTransform(HumanBodyBones humanBoneId, Transform bone) { _bones[humanBoneId] = bone; }
     }
+
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 
     public struct AnimatorStateInfo
     {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Collider, BoxCollider and Bounds (outside engine code): shapes for raycasts only.
+// Stand-in for Unity's UnityEngine.Collider, BoxCollider and Bounds (outside engine code): shapes for raycasts and trigger overlaps.
 using System;
 
 namespace UnityEngine
@@ -83,6 +83,9 @@ namespace UnityEngine
         public Vector3 size { get { return extents * 2F; } set { extents = value * 0.5F; } }
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
+
+        public bool Intersects(Bounds b) =>
+            min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
 
         public void Encapsulate(Vector3 point)
         {

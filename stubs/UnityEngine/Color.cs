@@ -17,6 +17,9 @@ namespace UnityEngine
         public static Color green => new Color(0F, 1F, 0F, 1F);
         public static Color blue => new Color(0F, 0F, 1F, 1F);
         public static Color clear => new Color(0F, 0F, 0F, 0F);
+        public static Color yellow => new Color(1F, 0.921568632F, 0.0156862754F, 1F);
+        public static Color cyan => new Color(0F, 1F, 1F, 1F);
+        public static Color magenta => new Color(1F, 0F, 1F, 1F);
 
         public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
         public static Color LerpUnclamped(Color a, Color b, float t) =>

@@ -10,6 +10,9 @@ namespace UnityEngine
         public const float Rad2Deg = 180F / PI;
 
         public static float Abs(float f) => Math.Abs(f);
+        public static float Sin(float f) => (float)Math.Sin(f);
+        public static float Asin(float f) => (float)Math.Asin(f);
+        public static float Acos(float f) => (float)Math.Acos(f);
         public static int Abs(int i) => Math.Abs(i);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 

@@ -1,5 +1,7 @@
-// Stand-in for Unity's UnityEngine.Physics and Rigidbody (outside engine code): raycasts against enabled colliders; rigidbodies move by their velocity.
+// Stand-in for Unity's UnityEngine.Physics and Rigidbody (outside engine code): raycasts against enabled colliders; rigidbodies move by their velocity;
+// trigger messages when colliders start to overlap; mouse messages to the collider under the pointer.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -46,6 +48,64 @@ namespace UnityEngine
             {
                 if (body.isKinematic || !body.gameObject.activeInHierarchy) continue;
                 body.transform.position += body.velocity * dt;
+            }
+            SendTriggers();
+        }
+
+        // Pairs of colliders that overlapped at the last step.
+        private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        // OnTriggerEnter to both objects when two enabled colliders start to overlap, one of them a trigger and
+        // one of them with a rigidbody, as Unity sends it; the argument is the other collider.
+        private static void SendTriggers()
+        {
+            var live = Colliders(~0).ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            var entered = new List<(Collider, Collider)>();
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider a = live[i], b = live[j];
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    if (a.GetComponentInParent<Rigidbody>() == null && b.GetComponentInParent<Rigidbody>() == null) continue;
+                    if (!a.bounds.Intersects(b.bounds)) continue;
+                    now.Add((a, b));
+                    if (!touching.Contains((a, b)) && !touching.Contains((b, a))) entered.Add((a, b));
+                }
+            touching = now;
+            foreach (var (a, b) in entered)
+            {
+                if (a && a.gameObject.activeInHierarchy && b) a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+                if (b && b.gameObject.activeInHierarchy && a) b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
+        private static Collider mouseOver, mouseDownOn;
+
+        // Called by the player loop before Update: a ray from the main camera through the pointer; Enter and Exit
+        // when the collider under it changes (also while the button is held), Down on press, Up on release to the
+        // collider that got the Down.
+        internal static void SendMouseEvents()
+        {
+            Camera camera = Camera.main;
+            Collider hit = null;
+            if (camera != null && Raycast(camera.ScreenPointToRay(Input.mousePosition), out RaycastHit info, camera.farClipPlane - camera.nearClipPlane))
+                hit = info.collider;
+            if (hit != mouseOver)
+            {
+                if (mouseOver) mouseOver.gameObject.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
+                mouseOver = hit;
+                if (hit) hit.gameObject.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
+            }
+            if (Input.GetMouseButtonDown(0) && hit)
+            {
+                mouseDownOn = hit;
+                hit.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+            }
+            if (Input.GetMouseButtonUp(0) && mouseDownOn)
+            {
+                mouseDownOn.gameObject.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+                mouseDownOn = null;
             }
         }
     }

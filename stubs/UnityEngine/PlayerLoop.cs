@@ -28,6 +28,7 @@ namespace UnityEngine
                 finally { Time.inFixedStep = false; }
             }
 
+            Physics.SendMouseEvents();
             Engine.Broadcast("Update");
             Coroutine.ResumeAfterUpdate();
             Engine.Broadcast("LateUpdate");

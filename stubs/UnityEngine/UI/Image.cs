@@ -14,6 +14,7 @@ namespace UnityEngine.UI
         public FillMethod fillMethod = FillMethod.Radial360;
         public int fillOrigin;
         public bool fillClockwise = true;
+        public bool preserveAspect;
 
         public Sprite overrideSprite
         {
