@@ -258,6 +258,8 @@ public class G6TratamentoBiologicoController : MiniGameController
     {
         _spotsToClear = NumberOfDirty;
         _solidsToGo = NumberOfSolids;
+        // A tank the level-0 tutorial left dirty counts as the stage's first dirt.
+        _spotsDirty = _divHolders.Count(x => x.isDirty);
 
         // The holders and plants start blocked or locked during the intro and are only released
         // here.

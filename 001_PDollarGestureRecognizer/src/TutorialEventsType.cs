@@ -29,5 +29,6 @@ public enum TutorialEventsType
     G5FontPoluicaoE3ThrowObject,
     G5FontPoluicaoE4ThrowObjectOrganico,
     G5FontPoluicaoE5ThrowObjectQuimico,
-    G5FontPoluicaoE6ThrowObjectAlgas
+    G5FontPoluicaoE6ThrowObjectAlgas,
+    G6TratBioE1ShowFocoPoluicao
 }

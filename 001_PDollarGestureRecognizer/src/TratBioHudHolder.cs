@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The bin of the board's HUD.
+/// </summary>
+public class TratBioHudHolder : LocalMonoBehaviour
+{
+}
