@@ -383,6 +383,8 @@ public class TutorialController : LocalMonoBehaviour
   /// </summary>
   public virtual void ExitAntecipated()
   {
+    // The skip button keeps this listener after the tutorial ends; only a running tutorial is skipped.
+    if (!isPlaying) return;
     Dictionary<int, TutorialEvent> eventsToLoad = new Dictionary<int, TutorialEvent>();
 
     int count = 0;
