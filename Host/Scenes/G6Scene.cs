@@ -30,7 +30,7 @@ namespace Host
                 Level("Nível 3", 5, 3, 4, Stage(4, 2, 2, 4, 2, 2), Stage(5, 3, 2, 3, 2, 3), Stage(6, 3, 2, 3, 2, 4)),
                 Level("Nível livre", 5, 3, 4, Stage(6, 3, 2, 3, 2, 4), Stage(6, 3, 2, 3, 2, 4), Stage(6, 3, 2, 3, 2, 4))
             };
-            game.objectsSpeedMobile = game.objectsSpeedKinect = 3;
+            game.objectsSpeedMobile = game.objectsSpeedKinect = 4;
             game.damagePerLiquidDirtyPerSecondMobile = game.damagePerLiquidDirtyPerSecondKinect = 0.006f;
             game.damagePerSolidDirtyPerCollisionMobile = game.damagePerSolidDirtyPerCollisionKinect = 0.05f;
             game.divisionSizeMobile = game.divisionSizeKinect = new Vector3(1.8f, 0.2f, 1.8f);
