@@ -6,4 +6,9 @@ using UnityEngine;
 public class FollowKinectHand : MonoBehaviour
 {
     public Transform holderRightHand, holderLeftHand;
+
+    /// <summary>
+    /// The tracked hand's cursor on the screen, in pixels (read by DepoQuiHeal in the sensor build).
+    /// </summary>
+    public Vector3 MousePositionScreen { get; private set; }
 }
