@@ -21,9 +21,9 @@ namespace Host
         // between cracks, clicks (tablet) or seconds (Kinect) to close a crack.
         static readonly float[,] Stages =
         {
-            { 1, 3, 2, 4, 2, 2 }, { 1, 4, 2, 4, 2, 2 }, { 2, 3, 2, 4, 2, 3 },
-            { 1, 4, 2, 4, 1.5f, 3 }, { 2, 3, 3, 4, 1.5f, 3 }, { 2, 4, 3, 4, 1.5f, 3 },
-            { 2, 3, 3, 4, 1.5f, 3 }, { 2, 4, 3, 4, 1, 4 }, { 3, 4, 4, 4, 1, 4 },
+            { 1, 2, 1, 3, 1.5f, 2 }, { 1, 2, 2, 3, 1.5f, 2 }, { 1, 3, 2, 3, 1.5f, 2 },
+            { 1, 3, 2, 3, 1.5f, 3 }, { 1, 3, 2, 3, 1.5f, 3 }, { 2, 3, 3, 3, 1.5f, 3 },
+            { 2, 3, 3, 4, 1, 3 }, { 1, 4, 3, 4, 1, 4 }, { 1, 4, 4, 4, 1, 4 },
             { 1, 4, 3, 4, 1, 3 }, { 1, 4, 3, 4, 1, 3 }, { 1, 4, 3, 4, 1, 3 }
         };
 
@@ -181,6 +181,8 @@ namespace Host
                 MiniGameScene.Step("Veja a água sendo curada.", E.G2DepoQuiE3ShowWaterHeal),
                 MiniGameScene.Step("Deslize o dedo de um lado a outro na área de cura.", E.G2DepoQuiE4HealWater)
             };
+            // The box stands at the top while the player swipes the heal area at the bottom.
+            water[2].BoxAnchor = BoxAnchor.UpperCenter;
             var f2 = scene.Tutorial<DepoQuiF2Start>("F2 Tutorial", water, water);
             var e3 = Ui.Child<G2DepoQuiE3ShowWaterHealController>("E3", f2.gameObject);
             e3.healParticle = game.goActions;
