@@ -46,6 +46,9 @@ namespace UnityEngine
             Register(path, g);
             return g;
         }
+
+        /// <summary>The folder whose Resources/ holds the text assets; null: Application.dataPath.</summary>
+        public static string GameFolder { get; set; }
         #endregion
 
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -88,7 +91,7 @@ namespace UnityEngine
         {
             foreach (var ext in textExtensions)
             {
-                var file = Path.Combine(Application.dataPath, "Resources", path + ext);
+                var file = Path.Combine(GameFolder ?? Application.dataPath, "Resources", path + ext);
                 if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
             }
             return null;

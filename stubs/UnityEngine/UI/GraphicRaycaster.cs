@@ -40,7 +40,7 @@ namespace UnityEngine.UI
         static bool Contains(Canvas canvas, RectTransform rt, Vector2 point)
         {
             Rect r = rt.rect;
-            if (r.width <= 0 || r.height <= 0) return false;
+            if (r.width <= 0 || r.height <= 0 || float.IsNaN(point.x) || float.IsNaN(point.y)) return false;
             var c = new Vector2[]
             {
                 canvas.WorldToScreen(rt.TransformPoint(new Vector3(r.xMin, r.yMin, 0))),
