@@ -34,6 +34,26 @@ namespace Host
                 sources.asVoltar = Source("asVoltar", holder);
                 return holder;
             });
+
+            // The Kinect cursor: a mouse canvas scaled from 1920x1080, and the hand with its fill on a
+            // zero-size root, so the cursor's anchored position is its place on the canvas.
+            Resources.RegisterPrefab("ArtsContents/Misc/Prefab/Canvas/CanvasMouse", () =>
+            {
+                CanvasHolder canvas = Ui.Canvas("CanvasMouse", null, CanvasType.mouseCanvas);
+                canvas.CanvasScaler.uiScaleMode = UnityEngine.UI.CanvasScaler.ScaleMode.ScaleWithScreenSize;
+                canvas.CanvasScaler.referenceResolution = new Vector2(1920, 1080);
+                return canvas.gameObject;
+            });
+            Resources.RegisterPrefab("ArtsContents/Misc/Prefab/Canvas/PRF_MouseHolder", () =>
+            {
+                KinectMouseHolder mouse = Ui.Add<KinectMouseHolder>("PRF_MouseHolder", null);
+                ((RectTransform)mouse.transform).sizeDelta = Vector2.zero;
+                mouse.holder = (RectTransform)Ui.Node("Mouse", mouse.transform).transform;
+                mouse.imgHand = Ui.Picture("Mouse Hand", mouse.holder);
+                mouse.imgToFill = Ui.Picture("Mouse Fill", mouse.holder);
+                mouse.imgToFill.fillAmount = 0;
+                return mouse.gameObject;
+            });
         }
 
         static AudioSource Source(string name, GameObject parent)

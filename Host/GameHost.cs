@@ -36,9 +36,12 @@ namespace Host
             KinectFeed.SensorConnected = kinect;
             ResetGameStatics();
 
-            Application.dataPath = FindGameFolder();
             Application.persistentDataPath = System.IO.Path.GetFullPath(dataDir ??
                 System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".water-minigames"));
+            // The Kinect version saves under Application.dataPath (GameController.DataPath): there the
+            // data folder stands for it, and the game folder still serves Resources.
+            Application.dataPath = kinect ? Application.persistentDataPath : FindGameFolder();
+            Resources.GameFolder = kinect ? FindGameFolder() : null;
 
             Art.Register();
             Scenes.Register();
@@ -186,7 +189,7 @@ namespace Host
 
         /// <summary>
         /// What the screen shows: the scene, active texts, active buttons, the sounds playing and the
-        /// world objects with colliders at their screen points.
+        /// world objects with colliders at their screen points; the Kinect cursor and select-hand bars.
         /// </summary>
         public static string Show()
         {
@@ -200,11 +203,17 @@ namespace Host
                 foreach (TMPro.TMP_Text label in go.GetComponents<TMPro.TMP_Text>().Where(x => x.enabled && !string.IsNullOrEmpty(x.text)))
                     text.AppendLine("text " + go.name + ": " + label.text.Replace("\n", " ").Trim());
                 foreach (Button button in go.GetComponents<Button>())
-                    text.AppendLine("button " + go.name + (button.interactable ? string.Empty : " (locked)"));
+                    text.AppendLine("button " + go.name + (button.interactable ? string.Empty : " (locked)") + Place(go));
                 foreach (InputField field in go.GetComponents<InputField>())
                     text.AppendLine("field " + go.name + ": " + field.text);
                 foreach (Toggle toggle in go.GetComponents<Toggle>())
-                    text.AppendLine("toggle " + go.name + (toggle.isOn ? " on" : " off"));
+                    text.AppendLine("toggle " + go.name + (toggle.isOn ? " on" : " off") + Place(go));
+                foreach (KinectMouseHolder mouse in go.GetComponents<KinectMouseHolder>().Where(x => x.holder.gameObject.activeInHierarchy))
+                    text.AppendLine(string.Format(CultureInfo.InvariantCulture, "cursor at {0:0} {1:0}, hand {2}, fill {3:0.00}", mouse.holder.position.x,
+                        mouse.holder.position.y, mouse.imgHand.sprite != null && mouse.imgHand.sprite.name.Contains("MaoDir") ? "right" : "left", mouse.imgToFill.fillAmount));
+                foreach (MenuSelectHandHolder hand in go.GetComponents<MenuSelectHandHolder>())
+                    text.AppendLine(string.Format(CultureInfo.InvariantCulture, "bar {0}: {1:0.00}{2}", go.name, hand.imgBarToFill.fillAmount,
+                        hand.imgSelection.color == Color.white ? string.Empty : " (raised)"));
                 foreach (AudioSource source in go.GetComponents<AudioSource>().Where(x => x.audibleClip != null))
                     text.AppendLine("sound " + go.name + ": " + source.audibleClip.name);
                 if (go.GetComponent<Collider>() != null && Camera.main != null)
@@ -217,7 +226,18 @@ namespace Host
         }
 
         /// <summary>
-        /// The game folder beside the host (Application.dataPath): where Resources/ lies.
+        /// With --kinect, where the cursor must go for the object: its rect's centre in screen pixels
+        /// (the canvases are overlays, whose world units are pixels).
+        /// </summary>
+        static string Place(GameObject go)
+        {
+            if (!Kinect || !(go.transform is RectTransform rt)) return string.Empty;
+            Vector3 centre = rt.TransformPoint(rt.rect.center);
+            return string.Format(CultureInfo.InvariantCulture, " at {0:0} {1:0}", centre.x, centre.y);
+        }
+
+        /// <summary>
+        /// The game folder beside the host: where Resources/ lies.
         /// </summary>
         static string FindGameFolder()
         {

@@ -90,6 +90,20 @@ namespace Host
             return holder;
         }
 
+        /// <summary>
+        /// A plain layout, so each button has its own rect (the Kinect cursor finds buttons by their
+        /// rects): the children in rows of 400x80, 100 apart from TOP down, COLUMNS to a row, 450 apart.
+        /// </summary>
+        public static void Grid(Transform parent, float top = 440, int columns = 1)
+        {
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                var rt = (RectTransform)parent.GetChild(i);
+                rt.sizeDelta = new Vector2(400, 80);
+                rt.anchoredPosition = new Vector2((i % columns - (columns - 1) * 0.5f) * 450, top - i / columns * 100);
+            }
+        }
+
         public static AudioSourcePlus Source(string name, GameObject parent, AudioClip clip)
         {
             var go = new GameObject(name);

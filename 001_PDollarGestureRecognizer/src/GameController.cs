@@ -125,9 +125,8 @@ public class GameController : LocalMonoBehaviour
             PopUpManager.Init();
         }
 
-        // Forced to true here, so the Kinect branch below is skipped and KinectManager never
-        // creates a controller.
-        VersaoTablet = true;
+        // The scene's flag chooses the version: the Kinect one only when ForceKinect is set.
+        VersaoTablet = !ForceKinect;
 
         // User data is initialised before MenuManager, whose Init checks UserController.Current to
         // choose the first menu.

@@ -113,8 +113,9 @@ public class KinectMouse : LocalMonoBehaviour
     {
 
         // Without a tracked body the cursor freezes at its last position and hand state.
-        if (_kinectController.MainBody == null) return;
+        // The body read at the physics step may have been lost since (its joints then read zero).
         var body = _kinectController.MainBody;
+        if (body == null || !body.IsTracked) return;
 
         VerifyHigherHand();
 

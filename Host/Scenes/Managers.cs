@@ -30,6 +30,14 @@ namespace Host
             camera.orthographic = true;
             camera.orthographicSize = 5;
             main.AddComponent<CameraHolder>().type = CameraType.Main;
+            // The camera the canvases are seen through: its world units are the overlay canvases' screen pixels.
+            var ui = new GameObject("Canvas Camera");
+            ui.transform.SetParent(cameras.transform, false);
+            ui.transform.position = new Vector3(960, 540, -100);
+            Camera uiCamera = ui.AddComponent<Camera>();
+            uiCamera.orthographic = true;
+            uiCamera.orthographicSize = 540;
+            ui.AddComponent<CameraHolder>().type = CameraType.Canvas;
 
             CanvasController canvases = Ui.Child<CanvasController>("Canvas Controller", root);
             BuildPopUpCanvas(canvases);
@@ -60,6 +68,7 @@ namespace Host
             holder.btNo = Ui.Button("PopUp No", window, null);
             holder.txtNo = Ui.Label("PopUp No Label", holder.btNo.transform);
             holder.btOk = Ui.Button("PopUp OK", window, "OK");
+            Ui.Grid(window);
 
             LoadingController loading = Ui.Add<LoadingController>("Loading", canvas.transform, false);
             loading.background = Ui.Picture("Loading Background", loading.transform);

@@ -29,6 +29,7 @@ namespace Host
 
             menu.btReturn = Ui.Button<MenuBtBase>("Return", canvas, "Voltar");
             menu.btReturn.isBackBtn = true;
+            ((RectTransform)menu.btReturn.transform).anchoredPosition = new Vector2(-760, 460);
         }
 
         /// <summary>
@@ -64,7 +65,32 @@ namespace Host
             screen.btRight = Sounding(Ui.Button("Users Right", t, ">"));
             screen.usersDisplayed = 8;
             screen.goNoUser = Ui.Label("No User", t, "Nenhum jogador cadastrado.").gameObject;
-            Sounding(Ui.Button("New User", t, "Novo jogador", screen.AddUser));
+            Button newUser = Sounding(Ui.Button("New User", t, "Novo jogador", screen.AddUser));
+
+            // The pages where MovePanel puts them, the arrows beside them and the new-player button below.
+            Ui.Grid(t);
+            foreach (MenuUserSelectionPanel page in new[] { screen.userPanel_Active, screen.userPanel_Other })
+            {
+                Place(page, 0, -100);
+                page.gameObject.AddComponent<PageLayout>();
+            }
+            Place(screen.btLeft, -800, -100);
+            Place(screen.btRight, 800, -100);
+            Place(newUser, 0, -420);
+        }
+
+        static void Place(Component item, float x, float y)
+        {
+            ((RectTransform)item.transform).anchoredPosition = new Vector2(x, y);
+        }
+
+        /// <summary>
+        /// What the scene's grid layout does for a page of player buttons, which the page makes at run
+        /// time: each its own rect, two to a row.
+        /// </summary>
+        sealed class PageLayout : MonoBehaviour
+        {
+            void LateUpdate() { Ui.Grid(transform, 150, 2); }
         }
 
         static void MainMenu(Transform parent, Image background)
@@ -80,6 +106,7 @@ namespace Host
             Ui.Button<MenuBtBase>("Edit Player", t, "Editar jogador").goToMenu = Menus.editUser;
             Ui.Button<MenuBtBase>("Switch Player", t, "Trocar jogador").goToMenu = Menus.userSelection;
             Ui.Button<MenuBtBase>("Credits", t, "Créditos").goToMenu = Menus.credits;
+            Ui.Grid(t);
         }
 
         static void GameSelection(Transform parent, Image background)
@@ -91,6 +118,7 @@ namespace Host
                 button.function = MenuBtGameSelection.BtMenuGameFunction.SelecteGame;
                 button.value = i;
             }
+            Ui.Grid(screen.transform);
         }
 
         static void LevelSelection(Transform parent, Image background)
@@ -121,6 +149,7 @@ namespace Host
             free.btn = new MenuBtLevelSelection.BtnLevel { IsFreeMode = true, Stars = new System.Collections.Generic.List<Image>() };
             screen.btLevel[3] = free;
             screen.freeLevelOff = Ui.Label("Free Level Locked", t, "Nível livre bloqueado").gameObject;
+            Ui.Grid(t);
         }
 
         static void Credits(Transform parent, Image background)
@@ -142,6 +171,7 @@ namespace Host
             Sounding(Ui.Button("Save", t, "Salvar", screen.ButtonSave));
             screen.btDelete = Sounding(Ui.Button("Delete Player", t, "Excluir", screen.ButtonDelete));
             screen.btSwitch = Sounding(Ui.Button("Switch", t, "Trocar jogador", screen.ButtonSwitch));
+            Ui.Grid(t);
         }
 
         static void SelectHand(Transform parent, Image background)
@@ -150,6 +180,7 @@ namespace Host
             screen.colorSelected = Color.green;
             screen.rightHandSelection = Hand("Right Hand Selection", screen.transform);
             screen.leftHandSelection = Hand("Left Hand Selection", screen.transform);
+            Ui.Grid(screen.transform);
         }
 
         static MenuSelectHandHolder Hand(string name, Transform parent)

@@ -38,6 +38,7 @@ namespace Host
             pause.btRestart = Ui.Button("Pause Restart", pause.holder.transform, "Reiniciar");
             pause.btMainMenu = Ui.Button("Pause Menu Button", pause.holder.transform, "Menu");
             pause.btMainMenu.gameObject.AddComponent<PauseButton>();
+            Ui.Grid(pause.holder.transform);
 
             DialogueScenes.DialogueView(canvas);
 
