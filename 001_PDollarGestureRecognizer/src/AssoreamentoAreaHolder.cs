@@ -46,7 +46,7 @@ public class AssoreamentoAreaHolder : LocalMonoBehaviour
         _trashHolder = new List<AssoreamentoAreaSpotHolder>();
         for (int i = 0; i < trashNumber; i++)
         {
-            int selected = 1;
+            int selected = Random.Range(0, allHolders.Count);
             _trashHolder.Add(allHolders[selected]);
             _trashHolder[i].name += "_Trash#" + i.ToString("00");
             _trashHolder[i].Set(true, true);

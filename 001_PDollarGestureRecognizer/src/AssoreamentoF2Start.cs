@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The E4 step has no guide and no skip handler. It ends through WaitAndCall with E4ShowTrashTime,
-/// which the inspector keeps within 0 to 5.
+/// The E4 step has no guide; skipping it has nothing to stop. It ends through WaitAndCall with
+/// E4ShowTrashTime, which the inspector keeps within 0 to 5.
 /// </summary>
 public class AssoreamentoF2Start : TutorialController {
 	[Header("Local References")]
@@ -19,6 +19,7 @@ public class AssoreamentoF2Start : TutorialController {
 			LoadEvent = Empty,
 			EventMethod = G1AssoreamentoE4ShowTrash,
 			OnFinish = G1AssoreamentoE4ShowTrashOnFinish,
+			OnSkip = Empty,
 		});
 
 		events.Add(new TutorialEvent {

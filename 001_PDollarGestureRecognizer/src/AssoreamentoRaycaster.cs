@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using V_Lib;
+using Windows.Kinect;
 
 /// <summary>
 /// Gesture-mode hand handling; removes itself on tablet builds.
@@ -53,7 +54,7 @@ public class AssoreamentoRaycaster : LocalMonoBehaviour
 
     private void HandChanged()
     {
-        // Hand states ordered below FistRel are treated as open.
-        _hands.SetState(false, _kinectMouse.HandState < HandStatus.FistRel);
+        // Hand states ordered below Closed are treated as open.
+        _hands.SetState(false, _kinectMouse.HandState < HandState.Closed);
     }
 }

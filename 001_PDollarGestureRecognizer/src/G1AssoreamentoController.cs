@@ -153,6 +153,14 @@ public class G1AssoreamentoController : MiniGameController
         return index;
     }
 
+    public override void PauseGame(bool pause)
+    {
+    }
+
+    public override void StopGame()
+    {
+    }
+
     public override void StartGame(int level = 1)
     {
         score.Start();

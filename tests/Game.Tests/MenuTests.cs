@@ -135,7 +135,7 @@ namespace Game.Tests
             game.Run("click #UserButton_0", "click Play", "click Game 1", "click Level 2");
             Assert.Contains("text Loading Tip: Dica:", game.Show());
             game.Run("wait 5.5");
-            Assert.Contains(game.Log, x => x.Contains("Scene 'SCN_G1_Assoreamento' couldn't be loaded"));
+            Assert.Contains("scene SCN_G1_Assoreamento", game.Show());
             Assert.Equal(1, GameController.CurrentMiniGameLevel);
         }
 
