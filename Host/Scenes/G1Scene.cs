@@ -30,14 +30,13 @@ namespace Host
             game.debug = new G1AssoreamentoController.DebugConfig();
             game.mobileLevelsConfig = game.kinectLevelsConfig = new List<G1AssoreamentoConfig>
             {
-                Level("Nível 1", Stage(12, 2, 1, 2, G.Linha, G.V)),
-                Level("Nível 2", Stage(10, 1, 2, 2, G.Linha, G.V, G.Circulo), Stage(10, 1, 2, 3, G.Linha, G.V, G.Circulo)),
-                Level("Nível 3", Stage(8, 1, 2, 2, G.Linha, G.V, G.Circulo, G.Z), Stage(8, 1, 3, 2, G.Linha, G.V, G.Circulo, G.Z)),
-                Level("Nível livre", Stage(8, 2, 2, 2, G.Linha, G.V, G.Circulo, G.Z))
+                Level("Nível 1", Stage(10, 2, 1, 2, G.Linha, G.V)),
+                Level("Nível 2", Stage(8, 1, 2, 2, G.Linha, G.V, G.Circulo), Stage(8, 1, 2, 3, G.Linha, G.V, G.Circulo)),
+                Level("Nível 3", Stage(7, 1, 2, 2, G.Linha, G.V, G.Circulo, G.Z), Stage(6, 1, 3, 2, G.Linha, G.V, G.Circulo, G.Z)),
+                Level("Nível livre", Stage(6, 2, 2, 2, G.Linha, G.V, G.Circulo, G.Z))
             };
             game.areaHolderParent = new GameObject("Areas").transform;
             game.areaDistance = 20;
-            game.damagePerSecond = 0.1f;
             game.sceneGesturesParent = (RectTransform)Ui.Node("Scene Gestures", canvas).transform;
             game.sceneGesturesParent.gameObject.AddComponent<RowTexts>();
             game.handsParent = Ui.Node("Hands", game.transform);
@@ -84,7 +83,7 @@ namespace Host
         /// </summary>
         static void RegisterArt()
         {
-            Resources.Register(Arts + "Textures/TEX_G1_DrawOver", new Texture2D(384, 216));
+            Resources.Register(Arts + "Textures/TEX_G1_DrawOver", new Texture2D(96, 54));
             Resources.Register(Arts + "Textures/TEX_G1_Gestos", Enum.GetNames(typeof(G)).Select(x => Art.Sprite(x)).ToArray());
             Resources.RegisterPrefab(Arts + "Prefabs/PRF_AreaHolder", () =>
             {
@@ -120,7 +119,7 @@ namespace Host
             painter.imgMouse = Ui.Picture("Hand Cursor", painter.transform);
             painter.particle = Ui.Child<ParticleSystem>("Brush Particles", painter.gameObject);
             painter.colorBrush = new Color(0.4f, 0.25f, 0.1f);
-            painter.brush = new BrushTool2D { hardness = 0.8f, width = 3 };
+            painter.brush = new BrushTool2D { hardness = 0.8f, width = 1.5f };
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace PDollarGestureRecognizer
         /// n points spaced evenly along the path; the gap between two strokes is not part of the
         /// path.
         /// </summary>
-        public Point[] Resample(Point[] points, int n)
+        private Point[] Resample(Point[] points, int n)
         {
             List<Point> source = new List<Point>(points);
             List<Point> newPoints = new List<Point> { new Point(points[0].X, points[0].Y, points[0].StrokeID) };
