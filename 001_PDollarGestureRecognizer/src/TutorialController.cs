@@ -383,6 +383,10 @@ public class TutorialController : LocalMonoBehaviour
   /// </summary>
   public virtual void ExitAntecipated()
   {
+    // The skip button is shared with the dialogues and keeps this listener after the tutorial
+    // ends, so a later skip must not end it again.
+    if (!isPlaying) return;
+
     Dictionary<int, TutorialEvent> eventsToLoad = new Dictionary<int, TutorialEvent>();
 
     int count = 0;

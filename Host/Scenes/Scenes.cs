@@ -12,6 +12,7 @@ namespace Host
             SceneManager.RegisterBuilder(ScenesName.SCN_Menu.ToString(), MenuScene.Build);
             SceneManager.RegisterBuilder(ScenesName.SCN_Introducao.ToString(), DialogueScenes.BuildIntro);
             SceneManager.RegisterBuilder(ScenesName.SCN_Encerramento.ToString(), DialogueScenes.BuildEnding);
+            SceneManager.RegisterBuilder(ScenesName.SCN_G3_DejetosSolidos.ToString(), G3Scene.Build);
             SceneManager.RegisterBuilder(ScenesName.SCN_G4_SistemaDeTratamento.ToString(), G4Scene.Build);
         }
     }
