@@ -31,8 +31,11 @@ namespace Host
                 Level("Nível livre", 5, 3, 4, Stage(6, 3, 2, 3, 2, 4), Stage(6, 3, 2, 3, 2, 4), Stage(6, 3, 2, 3, 2, 4))
             };
             game.objectsSpeedMobile = game.objectsSpeedKinect = 4;
-            game.damagePerLiquidDirtyPerSecondMobile = game.damagePerLiquidDirtyPerSecondKinect = 0.006f;
-            game.damagePerSolidDirtyPerCollisionMobile = game.damagePerSolidDirtyPerCollisionKinect = 0.05f;
+            // A hand crossing the board is slower than a finger: on the sensor, dirt and hits cost less.
+            game.damagePerLiquidDirtyPerSecondMobile = 0.006f;
+            game.damagePerLiquidDirtyPerSecondKinect = 0.002f;
+            game.damagePerSolidDirtyPerCollisionMobile = 0.05f;
+            game.damagePerSolidDirtyPerCollisionKinect = 0.03f;
             game.divisionSizeMobile = game.divisionSizeKinect = new Vector3(1.8f, 0.2f, 1.8f);
             game.spaceBetweenDivisionMobile = game.spaceBetweenDivisionKinect = new Vector3(2.2f, 2.2f, 0);
             game.solidsScaleMobile = game.solidsScaleKinect = new Vector3(0.8f, 0.8f, 0.8f);
@@ -40,7 +43,8 @@ namespace Host
             game.trnArea = Node("Area", game.transform, new Vector3(0, 0, 1.5f));
             game.trnHUD = Node("HUD", game.transform, new Vector3(0, 0, -5.5f));
             game.lixeira = Ui.Child<TratBioHudHolder>("Lixeira", game.trnHUD.gameObject);
-            Ui.Child<TratBioDejRaycaster>("Raycaster", game.gameObject);
+            var raycaster = Ui.Child<TratBioDejRaycaster>("Raycaster", game.gameObject);
+            if (GameHost.Kinect) raycaster.gameObject.AddComponent<HandText>().text = Ui.Label("Kinect Hand", raycaster.transform);
 
             Guide(scene);
         }
@@ -161,6 +165,26 @@ namespace Host
             }
         }
 
+        /// <summary>
+        /// With --kinect, for show: where the hand points on the screen, whether it is closed, the tank or slot
+        /// under it and the plant it carries.
+        /// </summary>
+        sealed class HandText : MonoBehaviour
+        {
+            public Text text;
+
+            void LateUpdate()
+            {
+                var raycaster = GetComponent<TratBioDejRaycaster>();
+                KinectMouse mouse = raycaster.KinectManager.KinectMouse;
+                Vector3 point = raycaster.CameraManager.CameraMain.ViewportToScreenPoint(mouse.NormalizedPosition);
+                TratBioObjectHolder over = ((G6TratamentoBiologicoController)raycaster.MiniGameManager).CurrentHolder;
+                TratBioPlant held = transform.parent.GetComponentsInChildren<TratBioPlant>().FirstOrDefault(x => x.gameObject.layer == LayerMask.NameToLayer("Bezier"));
+                text.text = string.Format(System.Globalization.CultureInfo.InvariantCulture, "at {0:0} {1:0}, {2}{3}{4}", point.x, point.y,
+                    mouse.HandIsClosed ? "closed" : "open", over ? ", over " + over.name : "", held ? ", holding " + held.name : "");
+            }
+        }
+
         static void Guide(MiniGameScene scene)
         {
             GuideGO guide = scene.Guide.references;
@@ -178,7 +202,9 @@ namespace Host
                 MiniGameScene.Step("Arraste uma planta até um tanque sujo para limpá-lo."),
                 MiniGameScene.Step("Cuidado: os dejetos sólidos atravessam as fileiras e batem nas plantas.")
             };
-            var f1 = scene.Tutorial<TratBioF1StartTutorial>("F1 Tutorial", steps, steps);
+            var kinect = new List<TutorialData>(steps);
+            kinect[2] = MiniGameScene.Step("Feche a mão sobre uma planta, leve-a até um tanque sujo e abra a mão.");
+            var f1 = scene.Tutorial<TratBioF1StartTutorial>("F1 Tutorial", steps, kinect);
             f1.E1ShowFocoPoluicao = Ui.Child<G6TratBioE1ShowFocoPoluicaoController>("E1", f1.gameObject);
             guide.Fase1StartTutorial = f1;
 
