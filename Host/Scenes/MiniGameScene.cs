@@ -33,6 +33,7 @@ namespace Host
             CanvasPause pause = Ui.Add<CanvasPause>("Pause Canvas", canvas);
             canvases.pauseItens = Ui.Node("Pause Items", pause.transform);
             pause.btPause = Ui.Button("Pause", canvases.pauseItens.transform, "Pausar");
+            ((RectTransform)canvases.pauseItens.transform).anchoredPosition = new Vector2(700, 480);
             pause.holder = Ui.Node("Pause Menu", pause.transform);
             pause.btContinue = Ui.Button("Pause Continue", pause.holder.transform, "Continuar");
             pause.btRestart = Ui.Button("Pause Restart", pause.holder.transform, "Reiniciar");
@@ -49,6 +50,7 @@ namespace Host
             victory.btnNext = Ui.Button("Victory Next", victory.transform, "Próximo");
             victory.btnRestart = Ui.Button("Victory Restart", victory.transform, "Reiniciar");
             victory.btnMainMenu = Ui.Button("Victory Menu", victory.transform, "Menu");
+            Ui.Grid(victory.transform);
             canvases.gameWin = victory;
 
             CanvasGameOver gameOver = Ui.Add<CanvasGameOver>("Game Over", canvas, false);
@@ -58,6 +60,7 @@ namespace Host
             gameOver.btnNext = Ui.Button("Game Over Next", gameOver.transform, "Próximo");
             gameOver.btnRestart = Ui.Button("Game Over Restart", gameOver.transform, "Reiniciar");
             gameOver.btnMainMenu = Ui.Button("Game Over Menu", gameOver.transform, "Menu");
+            Ui.Grid(gameOver.transform);
             canvases.gameOver = gameOver;
 
             scene.Guide = Ui.Child<TGuide>("Guide", scene.Game.gameObject);
