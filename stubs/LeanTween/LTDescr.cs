@@ -12,10 +12,14 @@ public class LTDescr
     internal Action onStart;        // reads the "from" values once the delay is over
     internal Action<float> apply;   // sets the value for an eased ratio (0 = from, 1 = to)
     internal Action onComplete;
+    internal bool useManualTime, destroyOnComplete;
 
     public LTDescr setEase(LeanTweenType easeType) { ease = easeType; return this; }
     public LTDescr setDelay(float delay) { this.delay = delay; return this; }
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
+    // Manual time: the tween advances by LeanTween.dtManual, which the game sets each frame.
+    public LTDescr setUseManualTime(bool useManualTime) { this.useManualTime = useManualTime; return this; }
+    public LTDescr setDestroyOnComplete(bool doesDestroy) { destroyOnComplete = doesDestroy; return this; }
 
     internal float Eased(float t)
     {

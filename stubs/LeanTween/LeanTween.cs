@@ -1,5 +1,5 @@
 // Stand-in for the LeanTween package's LeanTween (outside package code): the tweens the game starts. A hidden
-// "~LeanTween" object advances every live tween each frame by Time.deltaTime and calls its completion.
+// "~LeanTween" object advances every live tween each frame by Time.deltaTime (a manual-time one by dtManual) and calls its completion.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +9,7 @@ public class LeanTween : MonoBehaviour
 {
     static LeanTween s_runner;
     static readonly List<LTDescr> s_tweens = new List<LTDescr>();
+    public static float dtManual;
 
     void Update()
     {
@@ -18,9 +19,10 @@ public class LeanTween : MonoBehaviour
         {
             if (!s_tweens.Contains(tween)) continue;
             if (tween.hasTarget && tween.target == null) { s_tweens.Remove(tween); continue; }
-            if (!tween.Advance(dt)) continue;
+            if (!tween.Advance(tween.useManualTime ? dtManual : dt)) continue;
             s_tweens.Remove(tween);
             tween.onComplete?.Invoke();
+            if (tween.destroyOnComplete && tween.target != null) Destroy(tween.target);
         }
     }
 
@@ -66,6 +68,20 @@ public class LeanTween : MonoBehaviour
         Vector3 from = Vector3.zero;
         return Push(rectTrans.gameObject, time, () => from = rectTrans.anchoredPosition,
             r => rectTrans.anchoredPosition = Lerp(from, to, r));
+    }
+
+    public static LTDescr move(GameObject gameObject, Vector3 to, float time)
+    {
+        Vector3 from = Vector3.zero;
+        return Push(gameObject, time, () => from = gameObject.transform.position,
+            r => gameObject.transform.position = Lerp(from, to, r));
+    }
+
+    public static LTDescr scale(GameObject gameObject, Vector3 to, float time)
+    {
+        Vector3 from = Vector3.zero;
+        return Push(gameObject, time, () => from = gameObject.transform.localScale,
+            r => gameObject.transform.localScale = Lerp(from, to, r));
     }
 
     public static LTDescr scale(RectTransform rectTrans, Vector3 to, float time)
