@@ -18,7 +18,7 @@ public class FontesPoluicaoHand : MonoBehaviour {
             FontesPoluicaoObject temp = other.GetComponent<FontesPoluicaoObject>();
 
             // Only objects lying on the ground can be picked up.
-            if (temp.CurrentState == FontesPoluicaoObject.States.Ground)
+            if (temp.CurrentState == FontesPoluicaoObject.State.Free)
             {
                 holdedObject = temp;
                 holdedObject.Collect(transform);

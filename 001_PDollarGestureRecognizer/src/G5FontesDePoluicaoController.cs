@@ -175,7 +175,6 @@ public class G5FontesDePoluicaoController : MiniGameController
     public override void LoadGame()
     {
         currentGameID = 4;
-        _objectsDestroyed = 0;
 
         LoadControllers();
 
@@ -210,6 +209,8 @@ public class G5FontesDePoluicaoController : MiniGameController
     }
     public override void StartGame(int level = 1)
     {
+        // Tutorial items absorbed before the start are not the level's.
+        _objectsDestroyed = 0;
         PlayerMoviment.enabled = true;
         character.CurrentChar.canMove = true;
         canThrow = true;
@@ -224,18 +225,6 @@ public class G5FontesDePoluicaoController : MiniGameController
     public override void StopGame()
     {
     }
-
-    public override void TakeDamage(float dmg)
-    {
-        base.TakeDamage(dmg);
-
-        if (Health <= 0)
-        {
-            OnEndGame();
-            CanvasManager.gameOver.Open();
-            gameObject.SetActive(false);
-        }
-    } 
     #endregion
 
     #region PublicMethods
@@ -343,8 +332,6 @@ public class G5FontesDePoluicaoController : MiniGameController
                 break;
         }
 
-        // This mirrors the check in TakeDamage(float), so game over may run twice; this one also
-        // locks movement.
         if (Health <= 0)
         {
             OnEndGame();

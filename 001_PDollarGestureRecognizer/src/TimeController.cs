@@ -27,6 +27,9 @@ public class TimeController : MonoBehaviour
         UIBlocked = false;
     }
 
+    // Tweens on manual time (LeanTween's setUseManualTime) follow the game's time.
+    void Update() => LeanTween.dtManual = deltaTime;
+
     public void SetTimeScale(float scale)
     {
         _timeScale = scale;

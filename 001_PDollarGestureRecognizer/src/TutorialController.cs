@@ -383,6 +383,9 @@ public class TutorialController : LocalMonoBehaviour
   /// </summary>
   public virtual void ExitAntecipated()
   {
+    // The skip button keeps this listener after the tutorial ends (it is shared with the dialogues).
+    if (!isPlaying) return;
+
     Dictionary<int, TutorialEvent> eventsToLoad = new Dictionary<int, TutorialEvent>();
 
     int count = 0;

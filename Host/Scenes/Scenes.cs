@@ -13,6 +13,7 @@ namespace Host
             SceneManager.RegisterBuilder(ScenesName.SCN_Introducao.ToString(), DialogueScenes.BuildIntro);
             SceneManager.RegisterBuilder(ScenesName.SCN_Encerramento.ToString(), DialogueScenes.BuildEnding);
             SceneManager.RegisterBuilder(ScenesName.SCN_G4_SistemaDeTratamento.ToString(), G4Scene.Build);
+            SceneManager.RegisterBuilder(ScenesName.SCN_G5_FontesDePoluicao.ToString(), G5Scene.Build);
         }
     }
 }

@@ -1,0 +1,5 @@
+public enum FontesDePoluicaoDano
+{
+    wrongObject,
+    lostObject
+}

@@ -1,0 +1,7 @@
+public enum FontesDePoluicaoTipo
+{
+    Nenhum,
+    Organico,
+    Quimico,
+    Algas
+}
