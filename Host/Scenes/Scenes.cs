@@ -16,6 +16,7 @@ namespace Host
             SceneManager.RegisterBuilder(ScenesName.SCN_G2_DepositosQuimicos.ToString(), G2Scene.Build);
             SceneManager.RegisterBuilder(ScenesName.SCN_G3_DejetosSolidos.ToString(), G3Scene.Build);
             SceneManager.RegisterBuilder(ScenesName.SCN_G4_SistemaDeTratamento.ToString(), G4Scene.Build);
+            SceneManager.RegisterBuilder(ScenesName.SCN_G5_FontesDePoluicao.ToString(), G5Scene.Build);
             SceneManager.RegisterBuilder(ScenesName.SCN_G6_TratamentoBiologico.ToString(), G6Scene.Build);
         }
     }

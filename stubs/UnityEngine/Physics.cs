@@ -59,16 +59,16 @@ namespace UnityEngine
         // one of them with a rigidbody, as Unity sends it; the argument is the other collider.
         private static void SendTriggers()
         {
-            var live = Colliders(~0).ToList();
+            var live = Colliders(~0).Select(c => (collider: c, body: c.GetComponentInParent<Rigidbody>() != null, bounds: c.bounds)).ToList();
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
-                    Collider a = live[i], b = live[j];
+                    Collider a = live[i].collider, b = live[j].collider;
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    if (a.GetComponentInParent<Rigidbody>() == null && b.GetComponentInParent<Rigidbody>() == null) continue;
-                    if (!a.bounds.Intersects(b.bounds)) continue;
+                    if (!live[i].body && !live[j].body) continue;
+                    if (!live[i].bounds.Intersects(live[j].bounds)) continue;
                     now.Add((a, b));
                     if (!touching.Contains((a, b)) && !touching.Contains((b, a))) entered.Add((a, b));
                 }
