@@ -26,6 +26,10 @@ public class TratBioDejRaycaster : LocalMonoBehaviour
 
     void Update()
     {
+        // Only the sensor build starts it (Init); on the tablet it stays idle.
+        if (_kinectMouse == null)
+            return;
+
         bool closed = _kinectMouse.HandIsClosed;
         bool closing = closed && !_wasClosed;
         _wasClosed = closed;
