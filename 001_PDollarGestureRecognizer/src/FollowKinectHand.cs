@@ -2,13 +2,47 @@ using UnityEngine;
 
 /// <summary>
 /// Holders that follow the tracked hands; the raycasters hang the avatar's hand bones on them.
+/// Sensor build only: each frame both holders move to where handsCamera sees the Kinect cursor,
+/// keeping their depth.
 /// </summary>
-public class FollowKinectHand : MonoBehaviour
+public class FollowKinectHand : LocalMonoBehaviour
 {
     public Transform holderRightHand, holderLeftHand;
+    public Camera handsCamera;
 
     /// <summary>
     /// The tracked hand's cursor on the screen, in pixels (read by DepoQuiHeal in the sensor build).
     /// </summary>
     public Vector3 MousePositionScreen { get; private set; }
+
+    KinectMouse _kinectMouse;
+
+    void Start()
+    {
+        if (GameController.VersaoTablet)
+        {
+            enabled = false;
+            return;
+        }
+
+        _kinectMouse = KinectManager.KinectMouse;
+    }
+
+    /// <summary>
+    /// Runs after the cursor has moved this frame.
+    /// </summary>
+    void LateUpdate()
+    {
+        MousePositionScreen = _kinectMouse.GetRelativePosition(new Vector2(Screen.width, Screen.height));
+
+        Follow(holderRightHand);
+        Follow(holderLeftHand);
+    }
+
+    void Follow(Transform holder)
+    {
+        Vector3 screenPoint = MousePositionScreen;
+        screenPoint.z = handsCamera.WorldToScreenPoint(holder.position).z;
+        holder.position = handsCamera.ScreenToWorldPoint(screenPoint);
+    }
 }

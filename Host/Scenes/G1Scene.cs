@@ -56,14 +56,11 @@ namespace Host
             Painter("Painter", game.gameObject);
             Gestures(game.gameObject);
             var raycaster = Ui.Child<AssoreamentoRaycaster>("Raycaster", game.gameObject);
-            raycaster.animator = raycaster.gameObject.AddComponent<Animator>();
-            raycaster.follower = raycaster.gameObject.AddComponent<FollowKinectHand>();
-            raycaster.follower.holderRightHand = Ui.Node("Right Hand Holder", raycaster.transform).transform;
-            raycaster.follower.holderLeftHand = Ui.Node("Left Hand Holder", raycaster.transform).transform;
-            raycaster.animator.SetBoneTransform(HumanBodyBones.RightHand, Ui.Node("Right Hand", raycaster.transform).transform);
-            raycaster.animator.SetBoneTransform(HumanBodyBones.LeftHand, Ui.Node("Left Hand", raycaster.transform).transform);
+            // The hands are seen through the main camera (the centre step reads them through it).
+            raycaster.follower = KinectHandsScene.Build(raycaster.gameObject, Camera.main);
+            raycaster.animator = raycaster.GetComponent<Animator>();
 
-            Guide(scene);
+            Guide(scene, raycaster.follower);
         }
 
         static G1AssoreamentoConfig Level(string name, params G1AssoreamentoLevelConfig[] stages)
@@ -166,7 +163,7 @@ namespace Host
             }
         }
 
-        static void Guide(MiniGameScene scene)
+        static void Guide(MiniGameScene scene, FollowKinectHand follower)
         {
             GuideGO guide = scene.Guide.references;
             guide.Fase1StartDialogue = scene.Dialogue<AssoreamentoF1StartDialogue>("F1 Start",
@@ -183,9 +180,16 @@ namespace Host
                 MiniGameScene.Step("Desenhe uma linha.", E.G1AssoreamentoE2DrawGesture),
                 MiniGameScene.Step("Agora desenhe a linha e depois o V.", E.G1AssoreamentoE3DrawTwoGesture)
             };
-            var f1 = scene.Tutorial<AssoreamentoF1StartTutorial>("F1 Tutorial", f1Steps, f1Steps);
-            var e1 = Ui.Add<G1AssoreamentoE1CenterInputController>("Center", f1.transform);
+            // Kinect: the hand goes to the centre; a stroke is drawn with the hand closed.
+            var f1Kinect = new List<TutorialData>(f1Steps);
+            f1Kinect[1] = MiniGameScene.Step("Leve a mão ao centro da tela.", E.G1AssoreamentoE1CenterInput);
+            f1Kinect[2] = MiniGameScene.Step("Feche a mão, desenhe uma linha e abra a mão.", E.G1AssoreamentoE2DrawGesture);
+            var f1 = scene.Tutorial<AssoreamentoF1StartTutorial>("F1 Tutorial", f1Steps, f1Kinect);
+            // On the default canvas, which the Kinect version raycasts at the hand for it.
+            Transform canvas = scene.Game.GetComponentsInChildren<CanvasHolder>().First(x => x.type == CanvasType.defaultCanvas).transform;
+            var e1 = Ui.Add<Image>("Center", canvas).gameObject.AddComponent<G1AssoreamentoE1CenterInputController>();
             e1.mobileSize = e1.kinectSize = new Vector2(400, 400);
+            e1.follower = follower;
             f1.E1CenterInput = e1;
             var e2 = Step<G1AssoreamentoE2DrawGestureController>("E2", f1.gameObject);
             e2.draw = Ui.Node("E2 Draw", e2.transform, false);

@@ -39,7 +39,8 @@ namespace Host
             game.kinectLevelsConfig = Enumerable.Range(0, 4).Select(l => new G2DepoQuiKinectConfig { Name = Levels[l],
                 Config = Enumerable.Range(l * 3, 3).Select(s => Stage(new G2DepoQuiLevelKinectConfig { SecondsToFinish = Stages[s, 5] }, s)).ToList() }).ToList();
             game.damagePerSecondMobile = game.damagePerSecondKinect = 0.005f;
-            game.healPerSecondKinect = 0.05f;
+            // Kinect: a leg stretch between waves heals this times the fixed step (2%).
+            game.healPerSecondKinect = 1;
             game.mainCamera = scene.Game.GetComponentInChildren<Camera>();
 
             // The holder grid: 8 by 3 cells of the collider prefab's size over the tank.
@@ -64,6 +65,14 @@ namespace Host
             mesh.brushContainer = tank;
             mesh.trnMouseHelpers = new Transform[0];
             mesh.kinectGO = (RectTransform)Ui.Node("Kinect Cursor", scene.GameCanvas).transform;
+            // Kinect: the hands, the right one's holder the cursor over the cracks, and the legs' heal.
+            var raycaster = Ui.Child<DepoQuiRaycaster>("Raycaster", game.gameObject);
+            raycaster.follower = KinectHandsScene.Build(raycaster.gameObject, KinectHandsScene.CanvasCamera(scene), mesh.kinectGO);
+            raycaster.animator = raycaster.GetComponent<Animator>();
+            var foot = Ui.Child<DepoQuiFootHeal>("Foot Heal", game.gameObject);
+            foot.percentStretched = 0.95f;
+            foot.percentRetracted = 0.88f;
+            foot.particleExample = Particle("Foot Heal Effect", foot.transform);
             Node("Brush", cursor.transform).AddComponent<SpriteRenderer>();
             cursor.SetActive(true);
 
@@ -170,7 +179,9 @@ namespace Host
                 MiniGameScene.Step("Toque na rachadura até fechá-la.", E.G2DepoQuiE1HealCrack),
                 MiniGameScene.Step("Agora feche as duas rachaduras.", E.G2DepoQuiE2HealTwoCrack)
             };
-            var f1 = scene.Tutorial<DepoQuiF1StartTutorial>("F1 Tutorial", cracks, cracks);
+            var cracksKinect = new List<TutorialData>(cracks);
+            cracksKinect[1] = MiniGameScene.Step("Mantenha a mão sobre a rachadura até fechá-la.", E.G2DepoQuiE1HealCrack);
+            var f1 = scene.Tutorial<DepoQuiF1StartTutorial>("F1 Tutorial", cracks, cracksKinect);
             f1.E1HealCrack = Ui.Child<G2DepoQuiE1HealCrackController>("E1", f1.gameObject);
             f1.E2HealTwoCrack = Ui.Child<G2DepoQuiE2HealTwoCrackController>("E2", f1.gameObject);
             guide.Fase1StartTutorial = f1;
@@ -183,7 +194,9 @@ namespace Host
             };
             // The box stands at the top while the player swipes the heal area at the bottom.
             water[2].BoxAnchor = BoxAnchor.UpperCenter;
-            var f2 = scene.Tutorial<DepoQuiF2Start>("F2 Tutorial", water, water);
+            var waterKinect = new List<TutorialData>(water);
+            waterKinect[2] = MiniGameScene.Step("Dobre e estique a perna, muitas vezes, para curar a água.", E.G2DepoQuiE4HealWater);
+            var f2 = scene.Tutorial<DepoQuiF2Start>("F2 Tutorial", water, waterKinect);
             var e3 = Ui.Child<G2DepoQuiE3ShowWaterHealController>("E3", f2.gameObject);
             e3.healParticle = game.goActions;
             e3.timeShowParticle = 3;

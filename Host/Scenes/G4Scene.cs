@@ -12,6 +12,7 @@ namespace Host
     /// </summary>
     internal static class G4Scene
     {
+        static readonly Color Hover = new Color(1, 0.9f, 0.3f), Selection = Color.green;
         const string Residencias = "ArtsContents/MiniGames/G4 - Sistema de Tratamento/Textures/Etapas/Construcoes/TEX_G4_06_Residencias";
 
         public static void Build()
@@ -46,15 +47,11 @@ namespace Host
             Ui.Child<SisTratPathFinder>("Path Finder", game.gameObject);
 
             var raycaster = Ui.Child<SisTratRaycaster>("Raycaster", game.gameObject);
-            raycaster.colorHover = new Color(1, 0.9f, 0.3f);
-            raycaster.colorSelection = Color.green;
+            raycaster.colorHover = Hover;
+            raycaster.colorSelection = Selection;
             raycaster.selectionTimerDefault = 2;
-            raycaster.animator = raycaster.gameObject.AddComponent<Animator>();
-            raycaster.follower = raycaster.gameObject.AddComponent<FollowKinectHand>();
-            raycaster.follower.holderRightHand = Ui.Node("Right Hand Holder", raycaster.transform).transform;
-            raycaster.follower.holderLeftHand = Ui.Node("Left Hand Holder", raycaster.transform).transform;
-            raycaster.animator.SetBoneTransform(HumanBodyBones.RightHand, Ui.Node("Right Hand", raycaster.transform).transform);
-            raycaster.animator.SetBoneTransform(HumanBodyBones.LeftHand, Ui.Node("Left Hand", raycaster.transform).transform);
+            raycaster.follower = KinectHandsScene.Build(raycaster.gameObject, KinectHandsScene.CanvasCamera(scene));
+            raycaster.animator = raycaster.GetComponent<Animator>();
 
             Guide(scene);
         }
@@ -104,7 +101,19 @@ namespace Host
                 text.text = (pipe.ID >= 999 ? (pipe.ID == 999 ? "entry" : "exit") : "row " + pipe.ID / collums + " col " + pipe.ID % collums)
                     + ", " + pipe.type + ", opens" + (pipe.ConnectedToTop ? " up" : "") + (pipe.ConnectedToRight ? " right" : "")
                     + (pipe.ConnectedToBottom ? " down" : "") + (pipe.ConnectedToLeft ? " left" : "")
-                    + (pipe.IsConnected ? ", joined" : "") + (pipe.imgToFill.fillAmount > 0 ? ", water " + Mathf.RoundToInt(pipe.imgToFill.fillAmount * 100) + "%" : "");
+                    + (pipe.IsConnected ? ", joined" : "") + (pipe.imgToFill.fillAmount > 0 ? ", water " + Mathf.RoundToInt(pipe.imgToFill.fillAmount * 100) + "%" : "")
+                    + (GameHost.Kinect ? Kinect() : "");
+            }
+
+            /// <summary>
+            /// With --kinect: where the hand must go for the pipe, and the hand's hover or selection on it.
+            /// </summary>
+            string Kinect()
+            {
+                Vector3 centre = pipe.rtHolder.TransformPoint(pipe.rtHolder.rect.center);
+                Color color = pipe.imgSelection.color;
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, ", at {0:0} {1:0}{2}", centre.x, centre.y,
+                    color == Selection ? ", selected" : color == Hover ? ", hovered" : "");
             }
         }
 
