@@ -28,13 +28,16 @@ namespace Host
 
             var game = Ui.Child<G1AssoreamentoController>("Assoreamento", scene.Game.gameObject);
             game.debug = new G1AssoreamentoController.DebugConfig();
-            game.mobileLevelsConfig = game.kinectLevelsConfig = new List<G1AssoreamentoConfig>
+            // The Kinect version draws with the arm: twice the time.
+            List<G1AssoreamentoConfig> Levels(float t) => new List<G1AssoreamentoConfig>
             {
-                Level("Nível 1", Stage(10, 2, 1, 2, G.Linha, G.V)),
-                Level("Nível 2", Stage(8, 1, 2, 2, G.Linha, G.V, G.Circulo), Stage(8, 1, 2, 3, G.Linha, G.V, G.Circulo)),
-                Level("Nível 3", Stage(7, 1, 2, 2, G.Linha, G.V, G.Circulo, G.Z), Stage(6, 1, 3, 2, G.Linha, G.V, G.Circulo, G.Z)),
-                Level("Nível livre", Stage(6, 2, 2, 2, G.Linha, G.V, G.Circulo, G.Z))
+                Level("Nível 1", Stage(10 * t, 2, 1, 2, G.Linha, G.V)),
+                Level("Nível 2", Stage(8 * t, 1, 2, 2, G.Linha, G.V, G.Circulo), Stage(8 * t, 1, 2, 3, G.Linha, G.V, G.Circulo)),
+                Level("Nível 3", Stage(7 * t, 1, 2, 2, G.Linha, G.V, G.Circulo, G.Z), Stage(6 * t, 1, 3, 2, G.Linha, G.V, G.Circulo, G.Z)),
+                Level("Nível livre", Stage(6 * t, 2, 2, 2, G.Linha, G.V, G.Circulo, G.Z))
             };
+            game.mobileLevelsConfig = Levels(1);
+            game.kinectLevelsConfig = Levels(2);
             game.areaHolderParent = new GameObject("Areas").transform;
             game.areaDistance = 20;
             game.sceneGesturesParent = (RectTransform)Ui.Node("Scene Gestures", canvas).transform;
