@@ -65,16 +65,21 @@ namespace Host
             mesh.brushContainer = tank;
             mesh.trnMouseHelpers = new Transform[0];
             mesh.kinectGO = (RectTransform)Ui.Node("Kinect Cursor", scene.GameCanvas).transform;
-            // Kinect: the hands, the right one's holder the cursor over the cracks, and the legs' heal.
-            var raycaster = Ui.Child<DepoQuiRaycaster>("Raycaster", game.gameObject);
-            raycaster.follower = KinectHandsScene.Build(raycaster.gameObject, KinectHandsScene.CanvasCamera(scene), mesh.kinectGO);
-            raycaster.animator = raycaster.GetComponent<Animator>();
-            var foot = Ui.Child<DepoQuiFootHeal>("Foot Heal", game.gameObject);
-            foot.percentStretched = 0.95f;
-            foot.percentRetracted = 0.88f;
-            foot.particleExample = Particle("Foot Heal Effect", foot.transform);
             Node("Brush", cursor.transform).AddComponent<SpriteRenderer>();
             cursor.SetActive(true);
+
+            // Kinect (only its branch starts them): the hands, the right one's holder the cursor over the cracks, and
+            // the legs' heal.
+            if (GameHost.Kinect)
+            {
+                var raycaster = Ui.Child<DepoQuiRaycaster>("Raycaster", game.gameObject);
+                raycaster.follower = KinectHandsScene.Build(raycaster.gameObject, KinectHandsScene.CanvasCamera(scene), mesh.kinectGO);
+                raycaster.animator = raycaster.GetComponent<Animator>();
+                var foot = Ui.Child<DepoQuiFootHeal>("Foot Heal", game.gameObject);
+                foot.percentStretched = 0.95f;
+                foot.percentRetracted = 0.88f;
+                foot.particleExample = Particle("Foot Heal Effect", foot.transform);
+            }
 
             GameObject area = Ui.Node("Heal Area", scene.GameCanvas, false);
             ((RectTransform)area.transform).sizeDelta = new Vector2(1600, 240);
