@@ -95,9 +95,13 @@ namespace Host
             public SisTratPipeHolder pipe;
             public Text text;
 
+            int collums;
+
+            // The board's columns when the pipe is laid; after the last stage the controller has none to read.
+            void Start() { collums = ((G4SistTratamentoController)pipe.MiniGameManager).Collums; }
+
             void LateUpdate()
             {
-                int collums = ((G4SistTratamentoController)pipe.MiniGameManager).Collums;
                 text.text = (pipe.ID >= 999 ? (pipe.ID == 999 ? "entry" : "exit") : "row " + pipe.ID / collums + " col " + pipe.ID % collums)
                     + ", " + pipe.type + ", opens" + (pipe.ConnectedToTop ? " up" : "") + (pipe.ConnectedToRight ? " right" : "")
                     + (pipe.ConnectedToBottom ? " down" : "") + (pipe.ConnectedToLeft ? " left" : "")
