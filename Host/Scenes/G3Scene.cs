@@ -58,6 +58,8 @@ namespace Host
             Box(World("Damage", root, new Vector3(0, 0, -2)), new Vector3(14, 4, 1), true).gameObject.AddComponent<DejSolDamage>();
 
             game.btShot = Ui.Button("Shot", scene.GameCanvas, "Atirar");
+            // On the sensor a punch shoots: the button is the tablet's.
+            game.btShot.gameObject.SetActive(!GameHost.Kinect);
             Player(game);
             Guide(scene, game);
         }
@@ -161,6 +163,8 @@ namespace Host
             moviment.trnClampArea = World("Player Area", game.gameObject, Vector3.zero).transform;
             moviment.trnClampArea.localScale = new Vector3(9, 0, 0);
             moviment.moveHorizontal = true;
+            // On the sensor the player moves by leaning sideways (the tablet's tilt ignores this).
+            moviment.moveHorizontalSteady = true;
             moviment.playerSpeed = new Vector3(6, 0, 0);
             moviment.deathZonePositive = new Vector3(0.1f, 0.1f, 0);
             moviment.deathZoneNegative = new Vector3(-0.1f, -0.1f, 0);
@@ -171,6 +175,7 @@ namespace Host
             game.character = World("Avatar", player, Vector3.zero).AddComponent<KinectCharacter>();
             game.character.maleChar = Character("Male", game.character.gameObject, true);
             game.character.femaleChar = Character("Female", game.character.gameObject, false);
+            if (GameHost.Kinect) KinectAvatar.Build(game.character, Quaternion.Euler(-90, 180, 0));
         }
 
         static PlayerCharHolder Character(string name, GameObject parent, bool male)
@@ -222,7 +227,7 @@ namespace Host
             var kinect = new List<TutorialData>
             {
                 intro,
-                MiniGameScene.Step("Arremesse para quebrar o lixo.", E.G3DejSolE1ThrowObject),
+                MiniGameScene.Step("Dê um soco em direção à tela para quebrar o lixo.", E.G3DejSolE1ThrowObject),
                 MiniGameScene.Step("Incline o corpo para ir até a marca.", E.G3DejSolE2MovePlayer)
             };
             var f1 = scene.Tutorial<DejSolF1StartTutorial>("F1 Tutorial", tablet, kinect);

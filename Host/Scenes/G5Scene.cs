@@ -78,9 +78,21 @@ namespace Host
             Transform clamp = Node("Clamp Area", area, new Vector3(0, -1, 0));
             clamp.localScale = new Vector3(16, 7, 1);
             Transform player = Node("Player", area, new Vector3(0, -3, 0));
-            game.character = player.gameObject.AddComponent<KinectCharacter>();
-            game.character.maleChar = Avatar("Male", player, true, out game.rightHandMale, out game.leftHandMale);
-            game.character.femaleChar = Avatar("Female", player, false, out game.rightHandFemale, out game.leftHandFemale);
+            game.character = Node("Avatar", player, Vector3.zero).gameObject.AddComponent<KinectCharacter>();
+            game.character.maleChar = Avatar("Male", game.character.transform, true, out game.rightHandMale, out game.leftHandMale);
+            game.character.femaleChar = Avatar("Female", game.character.transform, false, out game.rightHandFemale, out game.leftHandFemale);
+            if (GameHost.Kinect)
+            {
+                // The avatar lies on the water facing the camera; each hand's trigger follows the hand bone that the
+                // player's hand of that side moves (the player's right moves the avatar's left, as in a mirror).
+                KinectAvatar.Build(game.character, Quaternion.Euler(0, 180, 0));
+                foreach (FontesPoluicaoHand hand in new[] { game.rightHandMale, game.leftHandMale, game.rightHandFemale, game.leftHandFemale })
+                {
+                    Animator animator = hand.transform.parent.GetComponent<PlayerCharHolder>().animator;
+                    hand.transform.SetParent(animator.GetBoneTransform(hand.name.StartsWith("Right") ? HumanBodyBones.LeftHand : HumanBodyBones.RightHand), false);
+                    hand.transform.localPosition = Vector3.zero;
+                }
+            }
 
             var moviment = Ui.Child<PlayerMoviment>("Player Moviment", scene.Game.gameObject);
             moviment.trnPlayer = player;
@@ -223,7 +235,10 @@ namespace Host
                 MiniGameScene.Step("Toque no resíduo, arraste para trás e solte para jogá-lo.", E.G5FontPoluicaoE3ThrowObject),
                 MiniGameScene.Step("Pegue este resíduo orgânico e jogue-o no coletor de orgânicos.", E.G5FontPoluicaoE4ThrowObjectOrganico)
             };
-            var f1 = scene.Tutorial<FontesPoluicaoF1StartTutorial>("F1 Tutorial", steps, steps);
+            var kinect = new List<TutorialData>(steps);
+            kinect[2] = MiniGameScene.Step("Mova o quadril para os lados e incline o corpo para andar; toque o resíduo com a mão.", E.G5FontPoluicaoE2MoveAndGrabObject);
+            kinect[3] = MiniGameScene.Step("Dobre o braço e estique-o de uma vez para jogar o resíduo.", E.G5FontPoluicaoE3ThrowObject);
+            var f1 = scene.Tutorial<FontesPoluicaoF1StartTutorial>("F1 Tutorial", steps, kinect);
             var e1 = Ui.Child<G5FontPoluicaoE1ShowObjectController>("E1", f1.gameObject);
             var e2 = Ui.Child<G5FontPoluicaoE2MoveAndGrabObjectController>("E2", f1.gameObject);
             var e3 = Ui.Child<G5FontPoluicaoE3ThrowObjectController>("E3", f1.gameObject);
