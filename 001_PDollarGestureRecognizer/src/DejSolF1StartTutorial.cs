@@ -66,16 +66,5 @@ public class DejSolF1StartTutorial : TutorialController
     {
         E2MovePlayer.OnSkip();
     }
-
-    /// <summary>
-    /// Escape (the sensor build) ends the tutorial at once: the steps not yet finished are skipped as the
-    /// skip button does, so the tutorial's waste or mark can't finish a step later and pause the started game.
-    /// </summary>
-    public override void Exit()
-    {
-        if (E1ThrowObject) E1ThrowObject.OnSkip();
-        if (E2MovePlayer) E2MovePlayer.OnSkip();
-        base.Exit();
-    }
     #endregion
 }

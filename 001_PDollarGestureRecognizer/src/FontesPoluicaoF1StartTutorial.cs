@@ -119,15 +119,4 @@ public class FontesPoluicaoF1StartTutorial : TutorialController
     {
         E4ThrowObjectOrganico.OnSkip();
     }
-
-    /// <summary>
-    /// Escape (the sensor build) ends the tutorial at once: the steps not yet finished are skipped as the
-    /// skip button does, so no tutorial item stays on the river to finish a step later and stop the player.
-    /// </summary>
-    public override void Exit()
-    {
-        foreach (GuideEventController step in new[] { E1ShowObject, E2MoveAndGrabObject, E3ThrowObject, E4ThrowObjectOrganico })
-            if (step) step.OnSkip();
-        base.Exit();
-    }
 }

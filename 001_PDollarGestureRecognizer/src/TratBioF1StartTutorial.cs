@@ -43,16 +43,4 @@ public class TratBioF1StartTutorial : TutorialController
     {
         E1ShowFocoPoluicao.OnSkip();
     }
-
-    /// <summary>
-    /// Escape (the sensor build) ends the tutorial at once, also while the polluted-tank step runs: the step
-    /// is skipped as the skip button does, so it neither pauses the started game when its time is up nor
-    /// leaves its tank dirty.
-    /// </summary>
-    public override void Exit()
-    {
-        if (E1ShowFocoPoluicao && E1ShowFocoPoluicao.IsWaiting)
-            E1ShowFocoPoluicao.OnSkip();
-        base.Exit();
-    }
 }

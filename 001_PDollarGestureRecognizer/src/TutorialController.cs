@@ -220,7 +220,7 @@ public class TutorialController : LocalMonoBehaviour
   public virtual void Update()
   {
     // Input is read only between Init and Exit. On tablet, a tap only shows the skip button for a
-    // while; on other builds Escape closes the tutorial at once.
+    // while; on other builds Escape skips the tutorial at once, as the skip button does.
     if (isPlaying)
     {
       if (GameController.VersaoTablet)
@@ -242,7 +242,7 @@ public class TutorialController : LocalMonoBehaviour
       {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-          Exit();
+          ExitAntecipated();
         }
       }
     }
