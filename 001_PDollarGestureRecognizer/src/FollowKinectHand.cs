@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Holders that follow the tracked hands; the raycasters hang the avatar's hand bones on them.
 /// Sensor build only: each frame both holders move to where handsCamera sees the Kinect cursor,
-/// keeping their depth.
+/// at the depth they started at.
 /// </summary>
 public class FollowKinectHand : LocalMonoBehaviour
 {
@@ -16,6 +16,7 @@ public class FollowKinectHand : LocalMonoBehaviour
     public Vector3 MousePositionScreen { get; private set; }
 
     KinectMouse _kinectMouse;
+    float _depthRight, _depthLeft;
 
     void Start()
     {
@@ -26,6 +27,8 @@ public class FollowKinectHand : LocalMonoBehaviour
         }
 
         _kinectMouse = KinectManager.KinectMouse;
+        _depthRight = handsCamera.WorldToScreenPoint(holderRightHand.position).z;
+        _depthLeft = handsCamera.WorldToScreenPoint(holderLeftHand.position).z;
     }
 
     /// <summary>
@@ -35,14 +38,14 @@ public class FollowKinectHand : LocalMonoBehaviour
     {
         MousePositionScreen = _kinectMouse.GetRelativePosition(new Vector2(Screen.width, Screen.height));
 
-        Follow(holderRightHand);
-        Follow(holderLeftHand);
+        Follow(holderRightHand, _depthRight);
+        Follow(holderLeftHand, _depthLeft);
     }
 
-    void Follow(Transform holder)
+    void Follow(Transform holder, float depth)
     {
         Vector3 screenPoint = MousePositionScreen;
-        screenPoint.z = handsCamera.WorldToScreenPoint(holder.position).z;
+        screenPoint.z = depth;
         holder.position = handsCamera.ScreenToWorldPoint(screenPoint);
     }
 }
