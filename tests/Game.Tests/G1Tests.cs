@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -15,9 +16,6 @@ namespace Game.Tests
     [Collection("Game")]
     public class G1Tests
     {
-        static T Get<T>(object owner, string field) =>
-            (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-
         static string Path(params (float x, float y)[] points) => "drag " + string.Join(" ", points.Select(p => (int)p.x + " " + (int)p.y));
 
         /// <summary>
@@ -30,14 +28,6 @@ namespace Game.Tests
             ["Circulo"] = Path(Enumerable.Range(0, 21).Select(i => (960 + 200 * Mathf.Sin(i * Mathf.PI / 10), 540 + 200 * (float)Math.Cos(i * Math.PI / 10))).ToArray()),
             ["Z"] = Path((600, 700), (700, 700), (800, 700), (900, 700), (800, 550), (700, 400), (800, 400), (900, 400))
         };
-
-        static void Until(TestGame game, Func<bool> done, string what, string step = "0.5")
-        {
-            for (int i = 0; i < 400 && !done(); i++) game.Run("wait " + step);
-            Assert.True(done(), what);
-        }
-
-        static void UntilShown(TestGame game, string text) => Until(game, () => game.Show().Contains(text), text);
 
         /// <summary>
         /// The gesture the shown trash waits for now, or null.
@@ -55,19 +45,7 @@ namespace Game.Tests
             return gesture;
         }
 
-        /// <summary>
-        /// A new player with the given levels of game 1 played opens LEVEL (a level selection button).
-        /// </summary>
-        static TestGame Open(string level, params int[] played)
-        {
-            var game = new TestGame();
-            game.CreatePlayer("Ana");
-            game.Run("click #UserButton_0");
-            foreach (int done in played)
-                UserController.Current.Games[0].Performances.Add(new PerformanceData { Game = 0, Level = done, Performance = 0.9f, Stars = 3 });
-            game.Run("click Play", "click Game 1", "click " + level, "wait 5.5");
-            return game;
-        }
+        static TestGame Open(string level, params int[] played) => OpenLevel(1, level, played);
 
         static TestGame Playing(string level, params int[] played)
         {

@@ -1,10 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -15,9 +16,6 @@ namespace Game.Tests
     public class G2Tests
     {
         const string Swipe = "drag 200 150 400 150 600 150 800 150 1000 150 1200 150 1400 150";
-
-        static T Get<T>(object owner, string field) =>
-            (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
 
         static void Until(TestGame game, Func<bool> done, string what, string step = "0.25")
         {
@@ -35,19 +33,7 @@ namespace Game.Tests
 
         static float Health(TestGame game) => game.Find<G2DepoQuiController>().GetHealth;
 
-        /// <summary>
-        /// A new player with the given levels of game 2 played opens LEVEL (a level selection button).
-        /// </summary>
-        static TestGame Open(string level, params int[] played)
-        {
-            var game = new TestGame();
-            game.CreatePlayer("Ana");
-            game.Run("click #UserButton_0");
-            foreach (int done in played)
-                UserController.Current.Games[1].Performances.Add(new PerformanceData { Game = 1, Level = done, Performance = 0.9f, Stars = 3 });
-            game.Run("click Play", "click Game 2", "click " + level, "wait 5.5");
-            return game;
-        }
+        static TestGame Open(string level, params int[] played) => OpenLevel(2, level, played);
 
         /// <summary>
         /// Clicks every open crack shut, and swipes the heal area while the heal sound plays, until TEXT shows.

@@ -7,6 +7,8 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
+using static Game.Tests.TestGame;
+
 namespace Game.Tests
 {
     /// <summary>
@@ -15,9 +17,6 @@ namespace Game.Tests
     [Collection("Game")]
     public class G3Tests
     {
-        static T Get<T>(object owner, string field) =>
-            (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-
         static void Until(TestGame game, Func<bool> done, string what, string step = "0.1")
         {
             for (int i = 0; i < 2000 && !done(); i++) game.Run("wait " + step);
@@ -26,19 +25,7 @@ namespace Game.Tests
 
         static void UntilShown(TestGame game, string text) => Until(game, () => game.Show().Contains(text), text, "0.5");
 
-        /// <summary>
-        /// A new player with the given levels of game 3 played opens LEVEL (a level selection button).
-        /// </summary>
-        static TestGame Open(string level, params int[] played)
-        {
-            var game = new TestGame();
-            game.CreatePlayer("Ana");
-            game.Run("click #UserButton_0");
-            foreach (int done in played)
-                UserController.Current.Games[2].Performances.Add(new PerformanceData { Game = 2, Level = done, Performance = 0.9f, Stars = 3 });
-            game.Run("click Play", "click Game 3", "click " + level, "wait 5.5");
-            return game;
-        }
+        static TestGame Open(string level, params int[] played) => OpenLevel(3, level, played);
 
         static G3DejetosSolidosController Game(TestGame game) => game.Find<G3DejetosSolidosController>();
         static float PlayerX(TestGame game) => Game(game).playerMovimentRef.trnPlayer.localPosition.x;

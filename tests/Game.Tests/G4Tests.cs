@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using V_Lib;
 using Xunit;
 using IOPath = System.IO.Path;
+
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -16,34 +17,11 @@ namespace Game.Tests
     [Collection("Game")]
     public class G4Tests
     {
-        static T Get<T>(object owner, string field) =>
-            (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-
         static List<SisTratPipeHolder> Pipes(G4SistTratamentoController game) => Get<List<SisTratPipeHolder>>(game, "_pipesList");
         static SisTratPipeHolder Entry(G4SistTratamentoController game) => Get<SisTratPipeHolder>(game, "_fixedFirstPipe");
         static SisTratPipeHolder Exit(G4SistTratamentoController game) => Get<SisTratPipeHolder>(game, "_fixedLastPipe");
 
-        static void Until(TestGame game, Func<bool> done, string what, string step = "0.5")
-        {
-            for (int i = 0; i < 1000 && !done(); i++) game.Run("wait " + step);
-            Assert.True(done(), what);
-        }
-
-        static void UntilShown(TestGame game, string text) => Until(game, () => game.Show().Contains(text), text);
-
-        /// <summary>
-        /// A new player with the given levels of game 4 played opens LEVEL (a level selection button).
-        /// </summary>
-        static TestGame Open(string level, params int[] played)
-        {
-            var game = new TestGame();
-            game.CreatePlayer("Ana");
-            game.Run("click #UserButton_0");
-            foreach (int done in played)
-                UserController.Current.Games[3].Performances.Add(new PerformanceData { Game = 3, Level = done, Performance = 0.9f, Stars = 3 });
-            game.Run("click Play", "click Game 4", "click " + level, "wait 5.5");
-            return game;
-        }
+        static TestGame Open(string level, params int[] played) => OpenLevel(4, level, played);
 
         /// <summary>
         /// Waits for a board whose pipes have been laid out; returns the controller.

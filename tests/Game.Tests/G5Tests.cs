@@ -8,20 +8,14 @@ using G5 = G5FontesDePoluicaoController;
 using Object = UnityEngine.Object;
 using State = FontesPoluicaoObject.State;
 
+using static Game.Tests.TestGame;
+
 namespace Game.Tests
 {
     // G5 Fontes de Poluição: catching and throwing pollution from the start command, then the rules they rest on.
     [Collection("Game")]
     public class G5Tests
     {
-        static void Until(TestGame game, Func<bool> done, string what, string step = "0.5")
-        {
-            for (int i = 0; i < 2000 && !done(); i++) game.Run("wait " + step);
-            Assert.True(done(), what);
-        }
-
-        static void UntilShown(TestGame game, string text) => Until(game, () => game.Show().Contains(text), text);
-
         // A new player with the given levels of game 5 played opens LEVEL (a level selection button).
         static TestGame Open(string level, params int[] played)
         {

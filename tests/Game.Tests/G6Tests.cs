@@ -7,6 +7,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.TestGame;
+
 namespace Game.Tests
 {
     /// <summary>
@@ -16,34 +18,13 @@ namespace Game.Tests
     public class G6Tests
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        static T Get<T>(object owner, string field) => (T)owner.GetType().GetField(field, Fields).GetValue(owner);
         static void Set(object owner, string field, object value) => owner.GetType().GetField(field, Fields).SetValue(owner, value);
 
         static List<TratBioObjectHolder> Tanks(G6TratamentoBiologicoController g) => Get<List<TratBioObjectHolder>>(g, "_divHolders");
         static List<TratBioObjectHolder> Slots(G6TratamentoBiologicoController g) => Get<List<TratBioObjectHolder>>(g, "_hudHolders");
         static TratBioDejLiquido Dirt(TratBioObjectHolder tank) => tank.GetComponentInChildren<TratBioDejLiquido>(true);
 
-        static void Until(TestGame game, Func<bool> done, string what, string step = "0.5")
-        {
-            for (int i = 0; i < 400 && !done(); i++) game.Run("wait " + step);
-            Assert.True(done(), what);
-        }
-
-        static void UntilShown(TestGame game, string text) => Until(game, () => game.Show().Contains(text), text);
-
-        /// <summary>
-        /// A new player with the given levels of game 6 played opens LEVEL (a level selection button).
-        /// </summary>
-        static TestGame Open(string level, params int[] played)
-        {
-            var game = new TestGame();
-            game.CreatePlayer("Ana");
-            game.Run("click #UserButton_0");
-            foreach (int done in played)
-                UserController.Current.Games[5].Performances.Add(new PerformanceData { Game = 5, Level = done, Performance = 0.9f, Stars = 3 });
-            game.Run("click Play", "click Game 6", "click " + level, "wait 5.5");
-            return game;
-        }
+        static TestGame Open(string level, params int[] played) => OpenLevel(6, level, played);
 
         // Where show puts the object: "X Y".
         static string At(TestGame game, string name)

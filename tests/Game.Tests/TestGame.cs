@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,37 @@ namespace Game.Tests
         }
 
         public T Find<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+
+        /// <summary>
+        /// A new player who has played the given levels of game N (1 to 6) opens LEVEL, a level selection button.
+        /// </summary>
+        public static TestGame OpenLevel(int n, string level, params int[] played)
+        {
+            var game = new TestGame();
+            game.CreatePlayer("Ana");
+            game.Run("click #UserButton_0");
+            foreach (int done in played)
+                UserController.Current.Games[n - 1].Performances.Add(new PerformanceData { Game = n - 1, Level = done, Performance = 0.9f, Stars = 3 });
+            game.Run("click Play", "click Game " + n, "click " + level, "wait 5.5");
+            return game;
+        }
+
+        /// <summary>
+        /// Runs `wait STEP` until DONE holds; fails with WHAT when it never does.
+        /// </summary>
+        public static void Until(TestGame game, Func<bool> done, string what, string step = "0.5")
+        {
+            for (int i = 0; i < 2000 && !done(); i++) game.Run("wait " + step);
+            Assert.True(done(), what);
+        }
+
+        public static void UntilShown(TestGame game, string text) => Until(game, () => game.Show().Contains(text), text);
+
+        /// <summary>
+        /// A field of the game's object, private or public, as the tests read its state.
+        /// </summary>
+        public static T Get<T>(object owner, string field) =>
+            (T)owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
 
         public void Dispose()
         {
