@@ -108,7 +108,9 @@ namespace Host
                     PlayerLoop.RunFrame();
                     break;
                 case "type":
-                    Find(words[1]).GetComponent<InputField>().text = string.Join(" ", words.Skip(2));
+                    InputField field = Find(words[1]).GetComponent<InputField>();
+                    if (field == null) throw new ArgumentException(words[1] + " has no input field");
+                    field.text = string.Join(" ", words.Skip(2));
                     PlayerLoop.RunFrame();
                     break;
                 case "tilt":

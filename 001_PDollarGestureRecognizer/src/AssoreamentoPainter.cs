@@ -222,6 +222,12 @@ public partial class AssoreamentoPainter : LocalMonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        if (_kinectMouse != null)
+            _kinectMouse.OnHandStateChange -= SetHand;
+    }
+
     public void Unblock()
     {
         _blocked = false;

@@ -35,7 +35,7 @@ namespace Host
                 Level("Nível livre", Stage(2, 1.5f, 4, 0, 1, 2), Stage(2, 1.5f, 4, 0, 1, 2), Stage(2, 1.5f, 4, 0, 1, 2))
             };
             game.shootDelay = 0.3f;
-            game.damagePerObject = 0.2f;
+            game.damagePerObject = 0.25f;
             game.objsPrefabs = new[] { "Garrafa", "Sacola", "Pneu" }.Select((x, i) => new G3DejSolObjsPrefabs { Name = x,
                 Type = (DejSolObjType)i, Prefab = Resources.Load<DejSolObjHolder>(Prefabs + "PRF_G3_" + x), Damage = i + 1 }).ToList();
 

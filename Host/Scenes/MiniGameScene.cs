@@ -39,7 +39,8 @@ namespace Host
             pause.btRestart = Ui.Button("Pause Restart", pause.holder.transform, "Reiniciar");
             pause.btMainMenu = Ui.Button("Pause Menu Button", pause.holder.transform, "Menu");
             pause.btMainMenu.gameObject.AddComponent<PauseButton>();
-            Ui.Grid(pause.holder.transform);
+            // Below the level selection's buttons, so a Kinect hand held still after Menu clicks none of them.
+            Ui.Grid(pause.holder.transform, -200);
 
             DialogueScenes.DialogueView(canvas);
 
@@ -58,6 +59,7 @@ namespace Host
             gameOver.score = Ui.Label("Game Over Score", gameOver.transform);
             gameOver.stars = Ui.Node("Game Over Stars", gameOver.transform);
             gameOver.btnNext = Ui.Button("Game Over Next", gameOver.transform, "Próximo");
+            gameOver.btnNext.gameObject.SetActive(false);
             gameOver.btnRestart = Ui.Button("Game Over Restart", gameOver.transform, "Reiniciar");
             gameOver.btnMainMenu = Ui.Button("Game Over Menu", gameOver.transform, "Menu");
             Ui.Grid(gameOver.transform);

@@ -78,8 +78,8 @@ namespace Game.Tests
             Assert.Equal(2, Shots(game));
 
             Until(game, () => first.localPosition.z < -2.5f, "the first waste past the player");
-            Assert.Equal(0.8f, Game(game).GetHealth, 3);
-            Assert.Contains("text Health: 80%", game.Show());
+            Assert.Equal(0.75f, Game(game).GetHealth, 3);
+            Assert.Contains("text Health: 75%", game.Show());
 
             Play(game, () => game.Show().Contains("text Dialogue Text: O rio está limpo de novo!"));
             UntilShown(game, "text Victory Score");
@@ -102,7 +102,9 @@ namespace Game.Tests
             game.Run("click PopUp Yes", "wait 0.5");
             Assert.Contains("text Counter Text: 3", game.Show());
             G3DejetosSolidosController g = Game(game);
-            UntilShown(game, "text Game Over Title: Fim de jogo");
+            Until(game, () => g.GetHealth < 0.01f, "health at 0%");
+            Assert.Contains("text Game Over Title: Fim de jogo", game.Show());
+            Assert.DoesNotContain("button Game Over Next", game.Show());
             Assert.Equal(0, g.GetHealth);
             Assert.False(g.gameObject.activeSelf);
         }
@@ -241,7 +243,7 @@ namespace Game.Tests
             Until(game, () => g.GetHealth < 1, "damage");
             Assert.True(aside.transform.localPosition.z < -0.9f, "not before the damage line");
             game.Run("wait 2");
-            Assert.Equal(0.8f, g.GetHealth, 3);
+            Assert.Equal(0.75f, g.GetHealth, 3);
             Assert.Empty(Get<List<GameObject>>(g, "objectsInstance"));
         }
 

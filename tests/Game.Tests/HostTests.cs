@@ -14,6 +14,7 @@ namespace Game.Tests
             using var game = new TestGame();
             Assert.Equal("Can't click Nothing: No active object named Nothing\n", game.Run("click Nothing"));
             Assert.StartsWith("Can't wait soon:", game.Run("wait soon"));
+            Assert.Equal("Can't type Save abc: Save has no input field\n", game.Run("click New User", "type Save abc"));
             Assert.Contains("scene SCN_Menu", game.Show());
         }
 

@@ -68,7 +68,15 @@ namespace Game.Tests
         [Fact]
         public void G1ClosingTheHandStartsAStrokeAtTheCursorAndOpeningItRecognisesTheGesture()
         {
-            using var game = Open(1, "Level 3");
+            // The level-0 tutorial's centre step takes the hand, and Escape at its drawing step ends it.
+            using var game = Open(1, "Level 1");
+            game.Run("key Escape", "wait 1", "click PopUp No");
+            Until(game, () => game.Show().Contains("Dialogue Text: Leve a mão ao centro da tela."), "the centre step");
+            game.Run(Aim(new Vector2(960, 540)));
+            Until(game, () => game.Show().Contains("Dialogue Text: Feche a mão, desenhe uma linha e abra a mão."), "the drawing step");
+            game.Run("wait 1", "key Escape", "wait 0.5");
+            Assert.Contains("text Counter Text", game.Show());
+
             Until(game, () => Shown(game, @"SGH#\d+: [^\n]*?(\w+) now").Success, "a trash");
             string gesture = Shown(game, @"SGH#\d+: [^\n]*?(\w+) now").Groups[1].Value, row = Shown(game, @"SGH#\d+: [^\n]*").Value;
             int[] xy = gesture == "Linha" ? new[] { 600, 500, 1300, 500 } : gesture == "V" ? new[] { 600, 700, 750, 400, 900, 700 }
@@ -105,7 +113,8 @@ namespace Game.Tests
             Trace(path);
             game.Run("hand Right Open", "wait 0.1");
             Assert.Contains("SFX_G1_Success", game.Show());
-            Assert.Contains(gesture + " done", game.Show());
+            Assert.DoesNotContain("SFX_G1_Error", game.Show());
+            Assert.DoesNotContain(row, game.Show());
         }
 
         [Fact]
@@ -200,18 +209,6 @@ namespace Game.Tests
             Assert.Matches("text Pipe " + pipe.ID + ": [^\n]*, hovered\n", game.Show());
             game.Run(Lift(0.7f, "Left").Concat(Lift(1, "Left")).ToArray());
             Assert.Equal(type, pipe.type);
-        }
-
-        [Fact]
-        public void TheG1TutorialsCentreStepTakesTheHandAndEscapeEndsTheTutorial()
-        {
-            using var game = Open(1, "Level 1");
-            game.Run("key Escape", "wait 1", "click PopUp No");
-            Until(game, () => game.Show().Contains("Dialogue Text: Leve a mão ao centro da tela."), "the centre step");
-            game.Run(Aim(new Vector2(960, 540)));
-            Until(game, () => game.Show().Contains("Dialogue Text: Feche a mão"), "the drawing step");
-            game.Run("key Escape", "wait 0.5");
-            Assert.Contains("text Counter Text", game.Show());
         }
     }
 }

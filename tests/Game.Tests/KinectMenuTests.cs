@@ -112,18 +112,21 @@ namespace Game.Tests
             string[] raise = { "joint WristLeft -0.3 0.95 1.52", "joint WristRight 0.3 0.95 1.52", "wait 0.1" };
             game.Run(raise);
             Assert.True(TimeController.GamePaused);
-            Assert.Contains("button Pause Continue at 960 980", game.Show());
+            Assert.Contains("button Pause Continue at 960 340", game.Show());
             Cursor(game);
 
-            game.Run(Aim(960, 980));
+            game.Run(Aim(960, 340));
             game.Run("wait 1.5");
             Assert.False(TimeController.GamePaused);
             Assert.DoesNotContain("cursor at", game.Show());
 
             game.Run(raise);
-            game.Run(Aim(960, 780));
+            game.Run(Aim(960, 140));
             game.Run("wait 1.5");
             Assert.Contains("text Loading Tip", game.Show());
+            // The hand held still on the level selection clicks nothing.
+            game.Run("wait 8");
+            Assert.Contains("button Level 1 at 960 780", game.Show());
         }
 
         [Fact]
