@@ -114,6 +114,13 @@ public partial class AssoreamentoPainter : LocalMonoBehaviour
     public void ClearBoard()
     {
         _painting = false;
+        // The previous copy and its sprite are destroyed.
+        if (_tempTexture)
+        {
+            if (_imgCanvas != null)
+                Destroy(_imgCanvas.sprite);
+            Destroy(_tempTexture);
+        }
         _tempTexture = Texture2D.Instantiate(_baseTex);
         if (_imgCanvas != null)
             _imgCanvas.sprite = Sprite.Create(_tempTexture, new Rect(0, 0, _tempTexture.width, _tempTexture.height), Vector2.zero, 1);
@@ -235,6 +242,13 @@ public partial class AssoreamentoPainter : LocalMonoBehaviour
 
     public void Block()
     {
+        // A stroke in progress loses its particles and drawing sound here, since StopPainting
+        // returns early once blocked.
+        if (_painting)
+        {
+            particle.Stop();
+            AudioManager.StopDelayed(audioSourceID, 0.5f);
+        }
         ClearBoard();
         // The board is cleared before the flag is set, because StopPainting and UpdatePainting
         // return early once blocked.
@@ -286,7 +300,8 @@ public partial class AssoreamentoPainter : LocalMonoBehaviour
             {
                 StartPainting();
             }
-            if (Input.GetMouseButtonUp(0))
+            // Only a release that ends a stroke finishes one.
+            if (Input.GetMouseButtonUp(0) && _painting)
             {
                 StopPainting();
             }

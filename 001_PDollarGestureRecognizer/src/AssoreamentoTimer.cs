@@ -28,6 +28,7 @@ public class AssoreamentoTimer : MonoBehaviour
     public void ResetTimer(float timer)
     {
         _fullTimer = timer;
+        _timer = timer;
         StopAllCoroutines();
         isTakeDamage = false;
     }

@@ -47,8 +47,9 @@ public class AudioController : LocalMonoBehaviour
 		// anything plays.
 		AudioEvent code = audioEvent;
 		AudioReference reference = GetAudioReference (code);
-		// When every source is in use, the sound is dropped without any report to the caller.
-		AudioSourceReference source = sources.FirstOrDefault (x => !x.IsBusy && !x.IsPlaying);
+		// When every source is in use, the sound is dropped without any report to the caller. A
+		// paused loop is not playing either, so it is skipped as PlayLoop does.
+		AudioSourceReference source = sources.FirstOrDefault (x => !x.IsBusy && !x.IsPlaying && !x.IsPaused);
 
 		if (source == null) {
 			return;
@@ -81,7 +82,7 @@ public class AudioController : LocalMonoBehaviour
 	{
 		AudioEvent code = audioEvent;
 		AudioReference reference = GetAudioReference (code);
-		AudioSourceReference source = sources.FirstOrDefault (x => !x.IsBusy && !x.IsPlaying);
+		AudioSourceReference source = sources.FirstOrDefault (x => !x.IsBusy && !x.IsPlaying && !x.IsPaused);
 
 		if (source == null) {
 			return;
@@ -214,9 +215,9 @@ public class AudioController : LocalMonoBehaviour
 			return 0.0f;
 		}
 
-		// The result is measured against the first clip only. For example, a 4 s clip at time 1.5
-		// gives 2.5.
-		return source.Source.clips [0].length - source.Source.audio.time;
+		// The result is measured against the clip that is playing. For example, a 4 s clip at time
+		// 1.5 gives 2.5.
+		return source.Source.audio.clip.length - source.Source.audio.time;
 	}
 
 	private void PauseLoopAudios ()

@@ -255,9 +255,9 @@ public class DepoQuiCollider : LocalMonoBehaviour, IPointerEnterHandler, IPointe
             {
                 HealthPoints -= DamagePerClick;
                 AudioManager.PlayOneShot(AudioEvent.Menu_Confirm);
-                UpdateHealth();
-
+                // Switched on first, so UpdateHealth turns it off again when the crack is finished.
                 WeldParticle(true);
+                UpdateHealth();
             }
         }
     }

@@ -22,10 +22,9 @@ public class DepoQuiCrack : LocalMonoBehaviour
     bool isTutorial;
 
     /// <summary>
-    /// Set(false) stops this id even if no loop was started earlier, in which case the id keeps its
-    /// default value of 0.
+    /// -1 while no crack loop plays; Set(false) stops and plays the success sound only after one.
     /// </summary>
-    int audioSourceID;
+    int audioSourceID = -1;
 
     public void Init()
     {
@@ -86,10 +85,11 @@ public class DepoQuiCrack : LocalMonoBehaviour
 
             audioSourceID = AudioManager.PlayLoop(AudioEvent.G2_CrackStart);
         }
-        else
+        else if (audioSourceID >= 0)
         {
             AudioManager.Stop(audioSourceID);
-            // Every disable, including the one from Init, plays the success sound.
+            audioSourceID = -1;
+            // A disable after the crack was opened plays the success sound.
             AudioManager.PlayOneShot(AudioEvent.G1_Success);
         }
   

@@ -22,7 +22,7 @@ public class DepoQuiHeal : LocalMonoBehaviour, IPointerExitHandler, IPointerEnte
     public float gainPerBar;
     public ParticleSystem particleMoving;
     public SimpleMovimentTester[] simpleMovimentTester;
-    private int audioSourceID;
+    private int audioSourceID = -1;
 
     private bool _pointerIn;
     private bool _isEnabled;
@@ -51,9 +51,13 @@ public class DepoQuiHeal : LocalMonoBehaviour, IPointerExitHandler, IPointerEnte
         {
             // In the sensor build the hit state comes from a UI raycast matched by object name, so
             // the object name must be unique on the canvas.
+            bool wasIn = _pointerIn;
             _pointerIn = _controller._kinectHands.RaycastHealPosition(MousePosition, gameObject.name);
             if (_pointerIn)
             {
+                // Seeded on entry, as on the tablet, so the first frame does not count as a jump.
+                if (!wasIn)
+                    _prevValue = MousePosition.x;
                 if (particleMoving.isStopped)
                     particleMoving.Play();
             }
@@ -170,6 +174,7 @@ public class DepoQuiHeal : LocalMonoBehaviour, IPointerExitHandler, IPointerEnte
             if (audioSourceID > -1)
             {
                 AudioManager.Stop(audioSourceID);
+                audioSourceID = -1;
             }
 
             if (particleMoving)

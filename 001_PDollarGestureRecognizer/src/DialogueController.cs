@@ -75,6 +75,10 @@ public class DialogueController : LocalMonoBehaviour
 
     private bool isPlaying;
 
+    // What the current entry shows, so Exit can hide it when the routine is cut short.
+    private List<RectTransform> shownImages = new List<RectTransform>();
+    private List<GameObject> shownObjects = new List<GameObject>();
+
     private Coroutine routine;
     private Coroutine audioCoroutine;
     private Coroutine btnCoroutine;
@@ -120,8 +124,8 @@ public class DialogueController : LocalMonoBehaviour
     public virtual void Init()
     {
         SkipDialogueBtn.gameObject.SetActive(true);
-        if (initialDialogue > 0 && initialDialogue <= dialogues.Count)
-            currentIndex = initialDialogue;
+        if (initialDialogue > 0 && initialDialogue < dialogues.Count)
+            currentIndex = initialDialogue - 1;
         else
             currentIndex = -1;
 
@@ -229,6 +233,10 @@ public class DialogueController : LocalMonoBehaviour
 
         // This also stops the letter typing, the talking sound loop and the skip-button timer.
         StopAllCoroutines();
+        foreach (var i in shownObjects)
+            i.SetActive(false);
+        foreach (var i in shownImages)
+            i.gameObject.SetActive(false);
         Source.Stop();
         OnFinish();
 
@@ -288,10 +296,10 @@ public class DialogueController : LocalMonoBehaviour
     public IEnumerator Routine()
     {
         if (dialogues.Count <= 0)
-            StopCoroutine(routine);
+            yield break;
 
         // Init sets -1 so the first run shows entry 0. A debug start value n makes the first entry
-        // shown n + 1.
+        // shown n.
         currentIndex++;
         OnStartDialogue();
 
@@ -299,8 +307,8 @@ public class DialogueController : LocalMonoBehaviour
         CharImage.rectTransform.sizeDelta = CharSize;
         
 
-        var temp1 = new List<RectTransform>();
-        var temp2 = new List<GameObject>();
+        var temp1 = shownImages = new List<RectTransform>();
+        var temp2 = shownObjects = new List<GameObject>();
         var rectImage = default(RectTransform);
         var rectMask = default(RectTransform);
 
@@ -327,10 +335,14 @@ public class DialogueController : LocalMonoBehaviour
 
             // The mask material is copied for each use so that each mask can carry its own
             // texture. Assigning to the shared material would change every mask at once.
-            var mtl = Instantiate(rectMask.GetComponent<Image>().material);
+            var oldMtl = rectMask.GetComponent<Image>().material;
+            var mtl = Instantiate(oldMtl);
             mtl.mainTexture = ImagesHolderMasks[(int)Images[i].ImageType];
             mtl.name = "(instance)MTL_Mask_" + i;
             rectMask.GetComponent<Image>().material = mtl;
+            // The copy made for an earlier entry is destroyed; the shared material is kept.
+            if (oldMtl.name.StartsWith("(instance)"))
+                Destroy(oldMtl);
             rectImage.anchoredPosition = rectMask.anchoredPosition = Images[i].ImagePosition;
             // z = -1 keeps the hint image in front of its mask.
             rectImage.localPosition = new Vector3(rectImage.localPosition.x, rectImage.localPosition.y, -1);

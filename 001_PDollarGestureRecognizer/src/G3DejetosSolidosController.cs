@@ -165,8 +165,7 @@ public class G3DejetosSolidosController : MiniGameController
         if (!sucess)
             return;
 
-        // Only this overload checks the reload and canShot; the bool overload used by Kinect
-        // throws bypasses both.
+        // Both overloads check the reload and canShot.
         if (_recharging || !canShot)
             return;
 
@@ -178,6 +177,9 @@ public class G3DejetosSolidosController : MiniGameController
 
     public void Shot(bool useRightHand)
     {
+        if (_recharging || !canShot)
+            return;
+
         if (TimeController.GamePaused)
             return;
         

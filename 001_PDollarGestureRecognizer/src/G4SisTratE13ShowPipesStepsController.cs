@@ -34,8 +34,9 @@ public class G4SisTratE13ShowPipesStepsController : GuideEventController
     {
         base.StartEvent();
 
-        // Finishes on its own after timeDelay, with no player input.
-        LeanTween.delayedCall(timeDelay, EventFinished);
+        // Finishes on its own after timeDelay, with no player input. The call is tied to this
+        // object, so a skip, which destroys it, cancels the call.
+        LeanTween.delayedCall(gameObject, timeDelay, EventFinished);
     }
 
     public override void OnSkip()

@@ -1145,6 +1145,9 @@ public class G4SistTratamentoController : MiniGameController
         {
             if (isWin)
             {
+                // Score is recorded only for wins, using the fill-based percentage, the last
+                // stage's too.
+                score.Scored(percentage);
                 if (!LocalMonoBehaviour.GameManager.IsFreeMiniGame)
                 {
                     levelStage += 1;
@@ -1164,8 +1167,6 @@ public class G4SistTratamentoController : MiniGameController
                         return;
                     }
                 }
-                // Score is recorded only for wins, using the fill-based percentage.
-                score.Scored(percentage);
             }
 
             DestroyGame();

@@ -46,6 +46,8 @@ public class G5FontPoluicaoE2MoveAndGrabObjectController : GuideEventController
     {
         if (instance)
             Destroy(instance.gameObject);
+        // Movement is disabled as on a normal finish.
+        PlayerMoviment.enabled = false;
         base.EventFinished();
     }
 }

@@ -43,6 +43,8 @@ public class G5FontPoluicaoE3ThrowObjectController : GuideEventController
     {
         if (instance)
             Destroy(instance.gameObject);
+        // Movement is disabled as on a normal finish.
+        PlayerMoviment.enabled = false;
         base.EventFinished();
     }
 }

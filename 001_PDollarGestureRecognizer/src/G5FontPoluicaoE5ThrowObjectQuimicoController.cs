@@ -35,6 +35,8 @@ public class G5FontPoluicaoE5ThrowObjectQuimicoController : GuideEventController
     {
         if (instance)
             Destroy(instance.gameObject);
+        // Movement is disabled as on a normal finish.
+        PlayerMoviment.enabled = false;
         base.EventFinished();
     }
 

@@ -27,6 +27,8 @@ public class G5FontPoluicaoE6ThrowObjectAlgasController : GuideEventController
     {
         if (instance)
             Destroy(instance.gameObject);
+        // Movement is disabled as on a normal finish.
+        PlayerMoviment.enabled = false;
         base.EventFinished();
     }
     public override void StartEvent()

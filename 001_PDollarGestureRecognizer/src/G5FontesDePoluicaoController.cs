@@ -420,8 +420,8 @@ public class G5FontesDePoluicaoController : MiniGameController
         lineRendererInverse.gameObject.SetActive(false);
         spriteArrow.gameObject.SetActive(false);
 
-        // Passes true when the left hand holds this object, matched by name.
-        character.CurrentChar.ThrowObject(LeftHand.holdedObject != null && _objToThrow.name == LeftHand.holdedObject.name);
+        // Passes true when the left hand holds this object itself; names can repeat across stages.
+        character.CurrentChar.ThrowObject(LeftHand.holdedObject != null && _objToThrow == LeftHand.holdedObject);
 
         if (RightHand.holdedObject == _objToThrow)
         {

@@ -219,14 +219,14 @@ public class GameController : LocalMonoBehaviour
     }
 
     /// <summary>
-    /// The level number, not the mini-game id, picks LAST_SCENE_LOADED; levels 0 to 3 map to the
-    /// first four mini-game scenes and any other value falls back to the first.
+    /// The mini-game id picks LAST_SCENE_LOADED, the scene that is loaded; any other value falls
+    /// back to the first.
     /// </summary>
     public void SetMiniGameLevel(int level)
     {
         CurrentMiniGameLevel = level;
 
-        switch (level)
+        switch (CurrentMiniGameId)
         {
             case 0:
                 MenuController.LAST_SCENE_LOADED = ScenesName.SCN_G1_Assoreamento;

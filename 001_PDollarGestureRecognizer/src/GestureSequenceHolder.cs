@@ -35,6 +35,7 @@ public class GestureSequenceHolder : MonoBehaviour {
 				for (int i = 0; i < changeSequence.Length; i++) {
 					if (changeSequence[i].Active) {
 						StartCoroutine(ReadSequence());
+						break;
 					}
 				}
 			}

@@ -236,9 +236,13 @@ public class KinectCharacter : LocalMonoBehaviour {
             // height.
             direction.y = FreezeY ? root.localPosition.y : SetY();
 
-            direction.x *= AxisMultiplier.x;
-            direction.y *= AxisMultiplier.y;
-            direction.z *= AxisMultiplier.z;
+            // A frozen axis keeps the root's position as it is, unscaled.
+            if (!FreezeX)
+                direction.x *= AxisMultiplier.x;
+            if (!FreezeY)
+                direction.y *= AxisMultiplier.y;
+            if (!FreezeZ)
+                direction.z *= AxisMultiplier.z;
 
             // Only x and y are clamped; z is left to AxisMultiplier.
             direction.x = Mathf.Clamp(direction.x, minRef.x, maxRef.x);

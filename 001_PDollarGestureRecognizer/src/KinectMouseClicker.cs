@@ -145,6 +145,7 @@ public class KinectMouseClicker : LocalMonoBehaviour
             {
                 if (found) break;
 
+                results.Clear();
                 _graphicRaycasters[i].Raycast(_pointerData, results);
                 if (results != null && results.Count > 0)
                 {

@@ -113,7 +113,7 @@ public class MenuScreenUserData : MenuScreenBase
 
 		var curUser = UserController.Current ?? new UserData();
 		curUser.Name = txtName.text;
-		// int.Parse throws on text that is not a number; VerifyForm only checks for empty fields.
+		// VerifyForm has checked that both numbers parse.
 		curUser.Age = int.Parse(txtAge.text);
 		curUser.SchoolYear = int.Parse(txtSchoolYear.text);
 		curUser.SchoolName = txtSchoolName.text;
@@ -148,9 +148,13 @@ public class MenuScreenUserData : MenuScreenBase
 
 		if (String.IsNullOrEmpty(txtAge.text))
 			errors.Add("O campo Idade precisa ser preeenchido.\n");
+		else if (!int.TryParse(txtAge.text, out _))
+			errors.Add("O campo Idade precisa ser um número.\n");
 
 		if (String.IsNullOrEmpty(txtSchoolYear.text))
 			errors.Add("O campo Ano Escolar precisa ser preeenchido.\n");
+		else if (!int.TryParse(txtSchoolYear.text, out _))
+			errors.Add("O campo Ano Escolar precisa ser um número.\n");
 
 		if (errors.Count > 0)
 		{

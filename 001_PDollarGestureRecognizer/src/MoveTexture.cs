@@ -15,12 +15,18 @@ public class MoveTexture : MonoBehaviour
         _renderer = GetComponent<Renderer>();
         // A copied material keeps the offset from reaching other renderers that share the
         // original.
-        _mainMaterial = (Material)Instantiate(_renderer.material);
+        _mainMaterial = (Material)Instantiate(_renderer.sharedMaterial);
 
         _renderer.material = _mainMaterial;
         // The texture scale sets the wrap limit, made positive so a flipped scale still resets.
         _limit = _mainMaterial.GetTextureScale("_MainTex");
         _limit = new Vector2(Mathf.Abs(_limit.x), Mathf.Abs(_limit.y));
+    }
+
+    void OnDestroy()
+    {
+        // The copy belongs to this object.
+        Destroy(_mainMaterial);
     }
 
     public void UpdateMaterial()

@@ -72,7 +72,11 @@ public partial class Painter2D : LocalMonoBehaviour {
 	public void ClearBoard() {
 		_dragging = false;
 		// Painting goes to a copy of baseTex, so every clear starts again from the untouched base
-		// image.
+		// image. The previous copy and its sprite are destroyed.
+		if (_tempTexture) {
+			Destroy(imgCanvas.sprite);
+			Destroy(_tempTexture);
+		}
 		_tempTexture = Instantiate(baseTex);
 		imgCanvas.sprite = Sprite.Create(_tempTexture, new Rect(0, 0, _tempTexture.width, _tempTexture.height), Vector2.zero, 1f);
 	}

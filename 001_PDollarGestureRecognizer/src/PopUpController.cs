@@ -89,6 +89,7 @@ public class PopUpController : LocalMonoBehaviour
         holder.txtMsg.text = msg;
         holder.txtYes.text = yes;
         holder.txtNo.text = no;
+        holder.btOk.GetComponentInChildren<Text>(true).text = ok;
     }
 
     public void PopUpResult(bool answer)

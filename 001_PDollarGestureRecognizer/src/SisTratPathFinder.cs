@@ -135,7 +135,7 @@ public class SisTratPathFinder : MonoBehaviour
                         // check.
                         collums = maxCollums + 1;
                         lines = maxLines + 1;
-                        _stepsNecessary = _size;
+                        _stepsNecessary = stopTestAtStep + 1;
                         break;
                     }
                     pathTestingList[i].Invoke();

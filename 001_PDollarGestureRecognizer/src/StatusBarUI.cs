@@ -48,13 +48,13 @@ public class StatusBarUI : LocalMonoBehaviour
             {
                 StartCoroutine(SetDamageBar());
             }
-        }
 
-        // The loop sound starts only when none is playing; SetDamageBar stops it and resets the id
-        // to -1.
-        if (audioSourceID < 0)
-        {
-            audioSourceID = AudioManager.PlayLoop(AudioEvent.All_Damage);
+            // The loop sound starts only on damage and when none is playing; SetDamageBar stops it
+            // and resets the id to -1.
+            if (audioSourceID < 0)
+            {
+                audioSourceID = AudioManager.PlayLoop(AudioEvent.All_Damage);
+            }
         }
 
 		imgBar.fillAmount = currentValue;

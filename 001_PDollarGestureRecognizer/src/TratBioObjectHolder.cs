@@ -145,10 +145,9 @@ public class TratBioObjectHolder : LocalMonoBehaviour
         
         if (hasPlant)
         {
+            // Grab calls SetPlant(null) unless the plant is locked, so a locked plant stays on
+            // this holder.
             _plant.Grab();
-            // Grab already calls SetPlant(null) unless the plant is locked; clearing here also
-            // drops a locked plant from this holder.
-            _plant = null;
         }
     }
 }

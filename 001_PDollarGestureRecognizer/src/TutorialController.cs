@@ -33,6 +33,9 @@ public class TutorialController : LocalMonoBehaviour
   private Sprite[] charSprites;
 
   private Coroutine routine;
+  // What the current step shows, so Exit and ExitAntecipated can hide it when the routine is cut short.
+  private List<RectTransform> shownImages = new List<RectTransform>();
+  private List<GameObject> shownObjects = new List<GameObject>();
   private Coroutine audioCoroutine;
   private Coroutine btnCoroutine;
 
@@ -373,6 +376,10 @@ public class TutorialController : LocalMonoBehaviour
   {
     Source.Stop();
     StopAllCoroutines();
+    foreach (var imgRef in shownObjects)
+      imgRef.SetActive(false);
+    foreach (var rectTransform in shownImages)
+      rectTransform.gameObject.SetActive(false);
     // OnFinish is called without a null check, so a listener must be attached before Exit runs.
     OnFinish();
     isPlaying = false;
@@ -391,8 +398,7 @@ public class TutorialController : LocalMonoBehaviour
     foreach (var template in Tutoriais)
     {
       // Collects, per step, the event types that also have a registered TutorialEvent. A step
-      // listing the same type twice would add the same key twice to eventsToLoad, and
-      // Dictionary.Add throws on a duplicate key.
+      // listing two of them keeps the first.
       var evnt = template.Events.Where(x => events.Select(z => z.Type).Contains(x)).ToList();
       if (evnt != null)
       {
@@ -400,7 +406,8 @@ public class TutorialController : LocalMonoBehaviour
         {
           // The key is the step index, so the later search can find events belonging to steps not
           // yet reached.
-          eventsToLoad.Add(count, events.FirstOrDefault(x => x.Type == ev));
+          if (!eventsToLoad.ContainsKey(count))
+            eventsToLoad.Add(count, events.FirstOrDefault(x => x.Type == ev));
         }
       }
 
@@ -418,6 +425,10 @@ public class TutorialController : LocalMonoBehaviour
 
     Source.Stop();
     StopAllCoroutines();
+    foreach (var imgRef in shownObjects)
+      imgRef.SetActive(false);
+    foreach (var rectTransform in shownImages)
+      rectTransform.gameObject.SetActive(false);
     OnFinish();
     isPlaying = false;
   }
@@ -504,9 +515,9 @@ public class TutorialController : LocalMonoBehaviour
 
     RectMasked.gameObject.SetActive(false);
 
-    List<RectTransform> rectTransforms = new List<RectTransform>();
+    List<RectTransform> rectTransforms = shownImages = new List<RectTransform>();
 
-    List<GameObject> gameObjects = new List<GameObject>();
+    List<GameObject> gameObjects = shownObjects = new List<GameObject>();
 
     for (var i = 0; i < Images.Length; i++)
     {
@@ -535,11 +546,15 @@ public class TutorialController : LocalMonoBehaviour
 
       // Each image gets its own material copy so setting a mask texture does not change the shared
       // material used by other slots. A new copy is made every step.
-      var mtlDuplicate = Instantiate(Mask.GetComponent<Image>().material);
+      var oldMtl = Mask.GetComponent<Image>().material;
+      var mtlDuplicate = Instantiate(oldMtl);
       mtlDuplicate.mainTexture = ImagesHolderMasks[(int)Images[i].ImageMaskType];
       mtlDuplicate.name = "(instance)MTL_Mask_" + i;
 
       Mask.GetComponent<Image>().material = mtlDuplicate;
+      // The copy made for an earlier step is destroyed; the shared material is kept.
+      if (oldMtl.name.StartsWith("(instance)"))
+        Destroy(oldMtl);
       Mask.anchoredPosition = Image.anchoredPosition = Images[i].ImagePosition;
       // Moves the image to z = -1, in front of its mask.
       Image.localPosition = new Vector3(Image.localPosition.x, Image.localPosition.y, -1);
@@ -566,8 +581,8 @@ public class TutorialController : LocalMonoBehaviour
             Mask.anchorMin = Mask.anchorMax = new Vector2(0.0f, 1f);
             break;
           case ImageAnchor.UpperCenter:
-            Image.anchorMin = Image.anchorMax = new Vector2(0.0f, 0.5f);
-            Mask.anchorMin = Mask.anchorMax = new Vector2(0.0f, 0.5f);
+            Image.anchorMin = Image.anchorMax = new Vector2(0.5f, 1f);
+            Mask.anchorMin = Mask.anchorMax = new Vector2(0.5f, 1f);
             break;
           case ImageAnchor.UpperRight:
             Image.anchorMin = Image.anchorMax = Vector2.one;

@@ -52,7 +52,8 @@ namespace Host
             GameObject water = World("Water", root, new Vector3(0, -0.1f, 10));
             water.tag = "Water";
             Box(water, new Vector3(14, 0.2f, 30), true);
-            water.AddComponent<MeshRenderer>();
+            // The water's material, which MoveTexture copies and scrolls.
+            water.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = "MTL_Water" };
             game.waterTexture = water.AddComponent<MoveTexture>();
             Box(World("Finish", root, new Vector3(0, 0, 24)), new Vector3(30, 4, 1), false).tag = "Finish";
             Box(World("Damage", root, new Vector3(0, 0, -2)), new Vector3(14, 4, 1), true).gameObject.AddComponent<DejSolDamage>();

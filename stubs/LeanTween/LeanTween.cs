@@ -58,6 +58,12 @@ public class LeanTween : MonoBehaviour
         return Push(null, delayTime, null, null).setOnComplete(callback);
     }
 
+    // Tied to GAMEOBJECT: dropped once it is destroyed.
+    public static LTDescr delayedCall(GameObject gameObject, float delayTime, Action callback)
+    {
+        return Push(gameObject, delayTime, null, null).setOnComplete(callback);
+    }
+
     public static LTDescr value(GameObject gameObject, Action<float> callOnUpdate, float from, float to, float time)
     {
         return Push(gameObject, time, null, r => callOnUpdate(Lerp(from, to, r)));
