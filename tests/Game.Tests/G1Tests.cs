@@ -102,7 +102,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTimerRunningOutCostsHealthEveryHalfSecondToGameOver()
+        public void TheTimerRunningOutCostsHealthEveryHalfSecondToGameOverWhichEndsTheStroke()
         {
             using var game = Playing("Level 1");
             var g = game.Find<G1AssoreamentoController>();
@@ -111,10 +111,15 @@ namespace Game.Tests
             Assert.Equal(0.9f, g.GetHealth, 3);
             game.Run("wait 0.5");
             Assert.Equal(0.8f, g.GetHealth, 3);
+            // A stroke still drawn at game over stops with it.
+            game.Run("mouse 600 500 down", "mouse 700 500");
+            AssoreamentoPainter painter = Get<AssoreamentoPainter>(g, "_painter");
+            Assert.True(painter.particle.isPlaying);
             UntilShown(game, "text Game Over Title: Fim de jogo");
             Assert.Equal(0, g.GetHealth);
             Assert.DoesNotContain("SGH#", game.Show());
             Assert.False(g.enabled);
+            Assert.False(painter.particle.isPlaying);
         }
 
         [Fact]

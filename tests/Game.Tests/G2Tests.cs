@@ -245,7 +245,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASwipeHealsByTheDistanceItCoversInStepsOverAWidthTwentiethOnlyWhileHealingIsOn()
+        public void ASwipeHealsByTheDistanceItCoversInStepsOverAWidthTwentiethOnlyWhileHealingIsOnWithNoDamageSound()
         {
             using var game = Open("Level 3", 0, 1);
             G2DepoQuiController g = game.Find<G2DepoQuiController>();
@@ -255,9 +255,13 @@ namespace Game.Tests
             Assert.Equal(0.5f, Health(game), 2);
 
             Play(game, "SFX_G1_Drawing");
+            game.Run("wait 2");
+            Assert.DoesNotContain("SFX_All_Damage", game.Show());
             float health = Health(game);
             game.Run("drag 200 150 300 150 400 150 500 150 600 150 700 150");
             Assert.Equal(health + 0.1 * 500 / 1920, Health(game), 0.0001);
+            // Healing plays no damage sound.
+            Assert.DoesNotContain("SFX_All_Damage", game.Show());
             health = Health(game);
             game.Run("drag 200 150 250 150 300 150 350 150 400 150 450 150 500 150 550 150 600 150 650 150 700 150");
             Assert.Equal(health + 0.1 * 500 / 1920, Health(game), 0.0001);

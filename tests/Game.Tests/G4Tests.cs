@@ -104,8 +104,11 @@ namespace Game.Tests
                 Until(game, () => Get<int>(g, "levelStage") == stage && Pipes(g).Count > 0 && Exit(g), "stage " + stage);
                 game.Run("wait 0.6");
             }
+            // The last board's water counts in the score as the first two did.
+            float twoStages = Get<float>(g.score, "remainPercentage");
             Solve(game);
             UntilShown(game, "text Dialogue Text: A cidade inteira recebe água tratada!");
+            Assert.NotEqual(twoStages, Get<float>(g.score, "remainPercentage"));
             UntilShown(game, "text Victory Score");
             Assert.Contains("text Victory Score: " + g.score.Score, game.Show());
             Assert.Equal(3, g.score.Stars);

@@ -34,16 +34,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CreatingAPlayerWarnsOfTheEmptyFieldThenSavesAndListsIt()
+        public void CreatingAPlayerWarnsOfTheEmptyFieldAndTheAgeThatIsNoNumberThenSavesAndListsIt()
         {
             using var game = new TestGame();
-            game.Run("click New User", "type Name Ana", "type Age 10", "type Year 5", "click Save");
+            game.Run("click New User", "type Name Ana", "type Age dez", "type Year 5", "click Save");
             string screen = game.Show();
             Assert.Contains("text PopUp Message: O campo Nome da Escola precisa ser preeenchido.", screen);
+            Assert.Contains("O campo Idade precisa ser um número.", screen);
             Assert.DoesNotContain("Nome do Jogador", screen);
             Assert.False(File.Exists(game.SavePath(0)));
 
-            game.Run("click PopUp OK", "type School Escola", "click Save");
+            game.Run("click PopUp OK", "type School Escola", "type Age 10", "click Save");
             Assert.Equal("Ana", ReadSave(game.SavePath(0)).Name);
             Assert.Contains("text User Button Label: Ana", game.Show());
         }
@@ -137,6 +138,7 @@ namespace Game.Tests
             game.Run("wait 5.5");
             Assert.Contains("scene SCN_G1_Assoreamento", game.Show());
             Assert.Equal(1, GameController.CurrentMiniGameLevel);
+            Assert.Equal(ScenesName.SCN_G1_Assoreamento, MenuController.LAST_SCENE_LOADED);
         }
 
         [Fact]
