@@ -33,11 +33,13 @@ public class TutorialController : LocalMonoBehaviour
   private Sprite[] charSprites;
 
   private Coroutine routine;
-  // What the current step shows, so Exit and ExitAntecipated can hide it when the routine is cut short.
-  private List<RectTransform> shownImages = new List<RectTransform>();
-  private List<GameObject> shownObjects = new List<GameObject>();
   private Coroutine audioCoroutine;
   private Coroutine btnCoroutine;
+
+  // What the current step shows, so Exit and ExitAntecipated can hide it when the routine is cut
+  // short.
+  private List<RectTransform> shownImages = new List<RectTransform>();
+  private List<GameObject> shownObjects = new List<GameObject>();
 
   private float entryDelay = 0.75f;
   private float fadeDelay = 0.2f;
