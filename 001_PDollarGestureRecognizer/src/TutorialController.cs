@@ -378,13 +378,21 @@ public class TutorialController : LocalMonoBehaviour
   {
     Source.Stop();
     StopAllCoroutines();
+    HideShown();
+    // OnFinish is called without a null check, so a listener must be attached before Exit runs.
+    OnFinish();
+    isPlaying = false;
+  }
+
+  /// <summary>
+  /// Hides what the current step shows, which its stopped routine no longer hides.
+  /// </summary>
+  void HideShown()
+  {
     foreach (var imgRef in shownObjects)
       imgRef.SetActive(false);
     foreach (var rectTransform in shownImages)
       rectTransform.gameObject.SetActive(false);
-    // OnFinish is called without a null check, so a listener must be attached before Exit runs.
-    OnFinish();
-    isPlaying = false;
   }
 
   /// <summary>
@@ -427,10 +435,7 @@ public class TutorialController : LocalMonoBehaviour
 
     Source.Stop();
     StopAllCoroutines();
-    foreach (var imgRef in shownObjects)
-      imgRef.SetActive(false);
-    foreach (var rectTransform in shownImages)
-      rectTransform.gameObject.SetActive(false);
+    HideShown();
     OnFinish();
     isPlaying = false;
   }
