@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 
-[System.Serializable]
-public partial class Movimentacao : UnityEngine.MonoBehaviour
+[Serializable]
+public class Movimentacao : MonoBehaviour
 {
     public float velocidade;
 
