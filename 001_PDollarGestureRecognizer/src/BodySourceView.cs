@@ -1,5 +1,4 @@
 using Windows.Kinect;
-using KinectJoint = Windows.Kinect.Joint;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -143,7 +142,7 @@ public class BodySourceView : LocalMonoBehaviour
             if (!_JointsCubes.ContainsKey(jType))
                 continue;
 
-            KinectJoint sourceJoint = body.Joints[jType];
+            Windows.Kinect.Joint sourceJoint = body.Joints[jType];
 
             // Set as a local position, so moving or scaling "#Body" moves the whole skeleton.
             _JointsCubes[jType].cube.localPosition = _kinectController.GetJointPosition(jType); 

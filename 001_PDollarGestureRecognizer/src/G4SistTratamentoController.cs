@@ -1195,7 +1195,7 @@ public class G4SistTratamentoController : MiniGameController
     }
     internal void FadePipeHolder(bool isFadeIn, System.Action recall)
     {
-        LeanTween.alpha(_rtPipeHolderTemp.GetComponent<CanvasGroup>(), isFadeIn ? 1 : 0, fadeBetweenStagesDuration).setOnComplete(recall);
+        LeanTween.alphaCanvas(_rtPipeHolderTemp.GetComponent<CanvasGroup>(), isFadeIn ? 1 : 0, fadeBetweenStagesDuration).setOnComplete(recall);
     }
     internal void DestroyGame()
     {

@@ -127,7 +127,7 @@ public class LeanTween : MonoBehaviour
             });
     }
 
-    public static LTDescr alpha(CanvasGroup canvasGroup, float to, float time)
+    public static LTDescr alphaCanvas(CanvasGroup canvasGroup, float to, float time)
     {
         float from = 1;
         return Push(canvasGroup.gameObject, time, () => from = canvasGroup.alpha,
