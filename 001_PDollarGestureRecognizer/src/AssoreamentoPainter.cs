@@ -214,8 +214,8 @@ public partial class AssoreamentoPainter : LocalMonoBehaviour
     public void SetHand()
     {
         bool temp = _painting;
-        // Hand states above 2 count as painting. Only a change of state starts or stops a stroke.
-        _painting = (int)_kinectMouse.HandState > 2;
+        // A closed hand counts as painting. Only a change of state starts or stops a stroke.
+        _painting = _kinectMouse.HandIsClosed;
         imgMouse.color = _painting ? Color.magenta : Color.white;
         if (temp)
         {
@@ -282,7 +282,7 @@ public partial class AssoreamentoPainter : LocalMonoBehaviour
         {
             _mouse = _kinectMouse.NormalizedPosition;
             _screenPosition = _kinectMouse.GetRelativePosition(new Vector2(Screen.width, Screen.height));
-            imgMouse.rectTransform.anchoredPosition = _kinectMouse.GetRelativePosition(new Vector2(1920, 1080));
+            imgMouse.rectTransform.anchoredPosition = _kinectMouse.GetRelativePosition(_canvasController.ReferenceResolution);
         }
         // Flip y, then scale to texels: normalized y 0.25 on a 512-high texture gives (1 - 0.25) *
         // 512 = 384.

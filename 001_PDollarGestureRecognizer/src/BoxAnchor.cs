@@ -1,5 +1,5 @@
 /// <summary>
-/// Values below 4 are the lower anchors; the controllers test (int)BoxAnchor &lt; 4.
+/// The values before UpperLeft are the lower anchors; the controllers test BoxAnchor &lt; BoxAnchor.UpperLeft.
 /// </summary>
 public enum BoxAnchor
 {

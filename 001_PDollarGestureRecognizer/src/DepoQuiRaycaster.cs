@@ -76,8 +76,8 @@ public class DepoQuiRaycaster : LocalMonoBehaviour
     #region Hands
     void HandChanged()
     {
-        // Passes true when the hand state's enum value is below 3.
-        _hands.SetState(false, (int)_kinectMouse.HandState < 3);
+        // HandState values below Closed count as an open hand.
+        _hands.SetState(false, _kinectMouse.HandState < HandState.Closed);
     }
     #endregion
 

@@ -446,9 +446,9 @@ public class DialogueController : LocalMonoBehaviour
 
         if (CharSize.magnitude > 0)
         {
-            // The skip button goes to the top right for anchor values below 4, otherwise to the
+            // The skip button goes to the top right for the lower anchors, otherwise to the
             // bottom right. With no portrait size it always goes to the bottom right.
-            if ((int)BoxAnchor < 4)
+            if (BoxAnchor < BoxAnchor.UpperLeft)
             {
                 var sBase1 = Camera.main.ViewportToScreenPoint(new Vector3(0.90F, 0.90F, 0));
                 rectSkipDialogue.position = new Vector2(sBase1.x, sBase1.y);
@@ -483,7 +483,7 @@ public class DialogueController : LocalMonoBehaviour
                 // The ±28 vertical nudge and the sign of the size difference depend on which half
                 // of the anchor values the box uses. This aligns the portrait with the box's outer
                 // edge.
-                if ((int)BoxAnchor < 4) CharImage.rectTransform.anchoredPosition = new Vector2(-halfWidth + (border), ((CharSize.y - BoxSize.y) * 0.5F) + 28);
+                if (BoxAnchor < BoxAnchor.UpperLeft) CharImage.rectTransform.anchoredPosition = new Vector2(-halfWidth + (border), ((CharSize.y - BoxSize.y) * 0.5F) + 28);
                 else CharImage.rectTransform.anchoredPosition = new Vector2(-halfWidth + (border), ((BoxSize.y - CharSize.y) * 0.5F) - 28);
                 CharImage.rectTransform.localScale = new Vector3(1, 1, 1);
                 // The text is shifted toward the side opposite the portrait, keeping one border to
@@ -491,7 +491,7 @@ public class DialogueController : LocalMonoBehaviour
                 MessageText.rectTransform.anchoredPosition = new Vector2((BoxHolder.sizeDelta.x - MessageText.rectTransform.sizeDelta.x) * 0.5F - (border), 0);
                 break;
             case CharAchor.Right:
-                if ((int)BoxAnchor < 4) CharImage.rectTransform.anchoredPosition = new Vector2(halfWidth - (border), ((CharSize.y - BoxSize.y) * 0.5F) + 28);
+                if (BoxAnchor < BoxAnchor.UpperLeft) CharImage.rectTransform.anchoredPosition = new Vector2(halfWidth - (border), ((CharSize.y - BoxSize.y) * 0.5F) + 28);
                 else CharImage.rectTransform.anchoredPosition = new Vector2(halfWidth - (border), ((BoxSize.y - CharSize.y) * 0.5F) - 28);
                 CharImage.rectTransform.localScale = new Vector3(-1, 1, 1);
                 MessageText.rectTransform.anchoredPosition = new Vector2(-(BoxHolder.sizeDelta.x - MessageText.rectTransform.sizeDelta.x) * 0.5F + (border), 0);

@@ -264,15 +264,15 @@ public class G4SistTratamentoController : MiniGameController
     }
 
     /// <summary>
-    /// Recursively fills every connected pipe along ToID until reaching id 1000, the fixed last
-    /// pipe. A ToID of -1 on a connected pipe would index out of range.
+    /// Recursively fills every connected pipe along ToID until reaching the fixed last pipe.
+    /// A ToID of -1 on a connected pipe would index out of range.
     /// </summary>
     private void SetPipeFineshedTutorial(SisTratPipeHolder pipe)
     {
         if (pipe.IsConnected)
         {
             pipe.SetFill(1);
-            if (pipe.ToID == 1000)
+            if (IsFixedLastPipe(pipe.ToID))
             {
                 _fixedLastPipe.SetFill(1);
             }

@@ -79,15 +79,15 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
 
         rtImgsHolder.localRotation = Quaternion.Euler(GetRotation());
 
-        // Pipe types below 6 use a fill image drawn under the art. Types 0 and 1 are straight
-        // pipes and fill vertically. Types 2 to 5 are corners and fill radially.
-        if ((int)type < 6)
+        // Pipe types before Bombeamento use a fill image drawn under the art. Types 0 and 1 are
+        // straight pipes and fill vertically. Types 2 to 5 are corners and fill radially.
+        if (type < PipeType.Bombeamento)
         {
             imgToFill.enabled = true;
             imgToFill.type = Image.Type.Filled;
             imgArt.rectTransform.SetAsLastSibling();
             
-            if ((int)type > 1)
+            if (type > PipeType.Vertical)
             {
                 imgToFill.fillMethod = Image.FillMethod.Radial90;
                 imgToFill.fillOrigin = 3;
@@ -110,7 +110,7 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
     {
         _filling = true;
         // Dims the arrow so the player can see it is locked while the tile fills.
-        if ((int)type >= 6)
+        if (type >= PipeType.Bombeamento)
             rtArrow.GetComponent<Image>().color = new Color(1, 1, 1, 0.5f);
     }
 
@@ -120,10 +120,10 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
         {
             imgToFill.enabled = fill > 0;
             imgToFill.fillAmount = fill;
-            if((int)type >= 6)
+            if(type >= PipeType.Bombeamento)
                 imgToFill.rectTransform.anchoredPosition = Vector2.Lerp(_zeroPos, _onePos, fill);
         }
-        if (!_filling && fill > 0 && (int)type >= 6)
+        if (!_filling && fill > 0 && type >= PipeType.Bombeamento)
             rtArrow.GetComponent<Image>().color = new Color(1, 1, 1, 0.5f);
 
         _filling = fill > 0;
@@ -134,7 +134,7 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
         if (connect)
         {
             FromID = id;
-            if ((int)type < 6)
+            if (type < PipeType.Bombeamento)
             {
                 SetWaterFlow();
             }
@@ -185,7 +185,7 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
         if (!_spinning)
         {
             rtImgsHolder.localScale = Vector3.one * (connect?1f:0.8f);
-            if ((int)type >= 6)
+            if (type >= PipeType.Bombeamento)
             {
                 rtArrow.gameObject.SetActive(IsConnected);
                 if (!IsConnected)
@@ -202,9 +202,9 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
 
         _spinning = true;
         AudioManager.PlayOneShot(AudioEvent.G3_SpawnObject);
-        if ((int)type < 6) //Girar do 0 a 5
+        if (type < PipeType.Bombeamento) //Girar do 0 a 5
         {
-            if ((int)type > 1)
+            if (type > PipeType.Vertical)
             {
                 if (spinClockWise)
                 {
@@ -243,7 +243,7 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
         SetConnectedTo();
         SetConnection(false);
 
-        if ((int)type < 6)
+        if (type < PipeType.Bombeamento)
         {
             // Asks the controller again for the tile's source after the rotation.
             FromID = _controller.GetFromConnection(ID);
@@ -251,13 +251,13 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
 
         if (immediate)
         {
-            if ((int)type < 6)
+            if (type < PipeType.Bombeamento)
             {
                 rtImgsHolder.localRotation = Quaternion.Euler(GetRotation());
                 rtImgsHolder.localScale = Vector3.one * (FromID > -1 ? 1 : 0.8f);
             }
         }
-        else if((int)type >= 6)
+        else if(type >= PipeType.Bombeamento)
         {
             
             // The arrow turns -90 degrees clockwise or +90 degrees counter-clockwise about z.
@@ -407,7 +407,7 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
     {
         if (isBlocked) return;
 
-        if ((int)type >= 6 && !IsConnected) return;
+        if (type >= PipeType.Bombeamento && !IsConnected) return;
 
         SpinPipe(spinClockwise);
     }

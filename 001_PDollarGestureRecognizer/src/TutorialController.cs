@@ -282,7 +282,7 @@ public class TutorialController : LocalMonoBehaviour
     charSprites[(int)CharTalking.Kazuko]          = charsSprites[2];
     charSprites[(int)CharTalking.Bell]            = charsSprites[3];
     charSprites[(int)CharTalking.Leild]           = charsSprites[4];
-    charSprites[4]                                = charsSprites[5];
+    charSprites[(int)CharTalking.Narrador]        = charsSprites[5];
 
     int maxLenImages = 0;
 
@@ -680,10 +680,10 @@ public class TutorialController : LocalMonoBehaviour
 
     if (CharSize.magnitude > 0)
     {
-      // Enum values below 4 are taken as the lower box positions. That holds only while BoxAnchor
+      // The values before UpperLeft are taken as the lower box positions. That holds only while BoxAnchor
       // keeps its LowerLeft, LowerCenter, LowerRight, UpperLeft... order; reordering the enum
       // changes which corner gets the skip button and which way the portrait is offset.
-      if ((int)BoxAnchor < 4)
+      if (BoxAnchor < BoxAnchor.UpperLeft)
       {
         // When a portrait is shown with a lower box, the skip button goes to the top-right (90% of
         // the viewport in x and y) so it stays clear of the box.
@@ -716,7 +716,7 @@ public class TutorialController : LocalMonoBehaviour
     switch (CharAnchor)
     {
       case CharAchor.Left:
-        if ((int)BoxAnchor < 4)
+        if (BoxAnchor < BoxAnchor.UpperLeft)
         {
           // Lower box: the portrait is raised by half the height difference plus 28, so it rises
           // out of the top of the box.
@@ -733,7 +733,7 @@ public class TutorialController : LocalMonoBehaviour
         break;
       case CharAchor.Right:
 
-        if ((int)BoxAnchor < 4)
+        if (BoxAnchor < BoxAnchor.UpperLeft)
         {
           CharImage.rectTransform.anchoredPosition = new Vector2(rectOffset - textOffset, (CharSize.y - BoxSize.y) * 0.5f + 28);
         }
