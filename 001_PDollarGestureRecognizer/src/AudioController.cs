@@ -45,8 +45,7 @@ public class AudioController : LocalMonoBehaviour
 	{
 		// If no reference has this code, reference is null and the setup below throws before
 		// anything plays.
-		AudioEvent code = audioEvent;
-		AudioReference reference = GetAudioReference (code);
+		AudioReference reference = GetAudioReference (audioEvent);
 		// When every source is in use, the sound is dropped without any report to the caller. A
 		// paused loop is not playing either, so it is skipped as PlayLoop does.
 		AudioSourceReference source = sources.FirstOrDefault (x => !x.IsBusy && !x.IsPlaying && !x.IsPaused);
@@ -80,8 +79,7 @@ public class AudioController : LocalMonoBehaviour
 
 	public void PlayOneShot (AudioEvent audioEvent, Action onFinished)
 	{
-		AudioEvent code = audioEvent;
-		AudioReference reference = GetAudioReference (code);
+		AudioReference reference = GetAudioReference (audioEvent);
 		AudioSourceReference source = sources.FirstOrDefault (x => !x.IsBusy && !x.IsPlaying && !x.IsPaused);
 
 		if (source == null) {
@@ -113,8 +111,7 @@ public class AudioController : LocalMonoBehaviour
 
 	public int PlayLoop (AudioEvent audioEvent)
 	{
-		AudioEvent code = audioEvent;
-		AudioReference reference = GetAudioReference (code);
+		AudioReference reference = GetAudioReference (audioEvent);
 		// Paused sources are skipped as well. A paused loop is not playing, so without this check
 		// it could be taken and its loop lost.
 		AudioSourceReference source = sources.FirstOrDefault (x => !x.IsBusy && !x.IsPlaying && !x.IsPaused);

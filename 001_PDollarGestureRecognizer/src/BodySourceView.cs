@@ -142,8 +142,6 @@ public class BodySourceView : LocalMonoBehaviour
             if (!_JointsCubes.ContainsKey(jType))
                 continue;
 
-            Windows.Kinect.Joint sourceJoint = body.Joints[jType];
-
             // Set as a local position, so moving or scaling "#Body" moves the whole skeleton.
             _JointsCubes[jType].cube.localPosition = _kinectController.GetJointPosition(jType); 
         }

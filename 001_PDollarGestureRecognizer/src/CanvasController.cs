@@ -155,7 +155,7 @@ public class CanvasController : MonoBehaviour
 	{
 		resolutionChanged += this.ResetResolution;
 
-		_canvasHolder = base.GetComponentsInChildren<CanvasHolder> (true).ToList ();
+		_canvasHolder = GetComponentsInChildren<CanvasHolder> (true).ToList ();
 
 		if (GameCanvas) {
 			SetCanvas ("Game Canvas", 0, ref _gameCanvas);

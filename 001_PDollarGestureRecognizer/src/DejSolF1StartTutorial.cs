@@ -40,7 +40,7 @@ public class DejSolF1StartTutorial : TutorialController
     public void G3DejSolE1ThrowObject()
     {
         // The callback is set on every start, so this event always reports back to this tutorial.
-        E1ThrowObject.OnFinished = new GuideEventController.OnEventFinished(G3DejSolE1ThrowObjectOnFinish);
+        E1ThrowObject.OnFinished = G3DejSolE1ThrowObjectOnFinish;
         E1ThrowObject.StartEvent();
     }
     public void G3DejSolE1ThrowObjectOnFinish()
@@ -55,7 +55,7 @@ public class DejSolF1StartTutorial : TutorialController
 
     public void G3DejSolE2MovePlayer()
     {
-        E2MovePlayer.OnFinished = new GuideEventController.OnEventFinished(G3DejSolE2MovePlayerOnFinish);
+        E2MovePlayer.OnFinished = G3DejSolE2MovePlayerOnFinish;
         E2MovePlayer.StartEvent();
     }
     public void G3DejSolE2MovePlayerOnFinish()

@@ -42,7 +42,7 @@ public class DepoQuiF2Start : TutorialController
     {
         // The finish callback is reassigned on every start, so the guide event always reports back
         // to this tutorial even if it was used elsewhere.
-        E3ShowWaterHeal.OnFinished = new GuideEventController.OnEventFinished(G2DepoQuiE3ShowWaterHealOnFinish);
+        E3ShowWaterHeal.OnFinished = G2DepoQuiE3ShowWaterHealOnFinish;
         E3ShowWaterHeal.StartEvent();
     }
     public void G2DepoQuiE3ShowWaterHealOnFinish()
@@ -58,7 +58,7 @@ public class DepoQuiF2Start : TutorialController
 
     public void G2DepoQuiE4HealWater()
     {
-        E4HealWater.OnFinished = new GuideEventController.OnEventFinished(G2DepoQuiE4HealWaterOnFinish);
+        E4HealWater.OnFinished = G2DepoQuiE4HealWaterOnFinish;
         E4HealWater.StartEvent();
     }
     public void G2DepoQuiE4HealWaterOnFinish()

@@ -29,7 +29,7 @@ public class G1AssoreamentoController : MiniGameController
     /// <summary>
     /// An empty debug gesture list falls back to the stage's own gestures.
     /// </summary>
-    public List<GestureType> GestureTypes { get { return debug.isDebugging ? (debug.Config.GestureTypes.Count == 0 ? CurrentLevelConfig.GestureTypes : debug.Config.GestureTypes) : CurrentLevelConfig.GestureTypes; ; } }
+    public List<GestureType> GestureTypes { get { return debug.isDebugging ? (debug.Config.GestureTypes.Count == 0 ? CurrentLevelConfig.GestureTypes : debug.Config.GestureTypes) : CurrentLevelConfig.GestureTypes; } }
 
     [Header("Debug Config")]
     public DebugConfig debug;
@@ -265,7 +265,7 @@ public class G1AssoreamentoController : MiniGameController
             GameObject go = Instantiate(terraPrefab, terrasParent.transform, true);
             // Each new piece is placed terraDistanceX to the right of the last one.
             go.transform.position = terrasList[actualTerra].transform.position + new Vector3(terraDistanceX, 0);
-            terrasList.Add(go.gameObject);
+            terrasList.Add(go);
         }
         WaterManager.Reload();
         actualTerra++;

@@ -149,13 +149,9 @@ public class G2DepoQuiController : MiniGameController
         {
             if (!GameController.VersaoTablet)
             {
-                bool _canSwap = false;
                 for (int i = 0; i < _activeHolders.Count; i++)
                 {
-                    bool result = TestHolder(_activeHolders[i]);
-                    // Keeps the first true result, but every holder is still tested because
-                    // TestHolder is called before this check.
-                    _canSwap = _canSwap?_canSwap:result;
+                    TestHolder(_activeHolders[i]);
                 }
 			}
             
@@ -208,7 +204,7 @@ public class G2DepoQuiController : MiniGameController
 
         // Starts at the centre of the bottom-left cell: half the holder size in from the corner of
         // a centred rect.
-        Vector2 curPos = (-objsHolder.sizeDelta + new Vector2(holderSize.x, holderSize.y)) * .5f;
+        Vector2 curPos = (-objsHolder.sizeDelta + holderSize) * .5f;
         float initialX = curPos.x;
         int id = 0;
         for (int i = 0; i < verticalGridCount; i++)
@@ -335,11 +331,7 @@ public class G2DepoQuiController : MiniGameController
 
     public bool TestHolder(DepoQuiCollider holder)
     {
-        bool result = false;
-        bool test = holder.TestPointer(_meshCursor.kinectGO.position, 0);
-        result = result ? result : test;
-
-        return result;
+        return holder.TestPointer(_meshCursor.kinectGO.position, 0);
     }
     DepoQuiCrack NewCrack()
     {

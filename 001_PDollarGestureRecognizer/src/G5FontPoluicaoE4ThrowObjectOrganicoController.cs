@@ -51,8 +51,7 @@ public class G5FontPoluicaoE4ThrowObjectOrganicoController : GuideEventControlle
         PlayerMoviment.enabled = true;
 
         // Here the type is used directly, not looked up in the level's list like the other steps.
-        var objType = tipo;
-        var prefab = manager._objectsToSpawn.FirstOrDefault(x => x.tipoDePoluicao == objType);
+        var prefab = manager._objectsToSpawn.FirstOrDefault(x => x.tipoDePoluicao == tipo);
 
         instance = Instantiate(prefab);
         instance.name = "#" + prefab.name + "E4";

@@ -253,8 +253,6 @@ public class G5FontesDePoluicaoController : MiniGameController
 
                         lineRendererInverse.SetPosition(1, inversedPos);
 
-                        Vector3 temmp = lineRendererInverse.GetPosition(1);
-
                         // Capped at 12 to match the cap in Throw, so the arrow never grows past
                         // the largest throw strength.
                         float distance = Mathf.Min(12f, Vector3.Distance(firstPos, inversedPos));

@@ -521,7 +521,7 @@ public class G6TratamentoBiologicoController : MiniGameController
         else
         {
             // Even count: with 4 plants, 10/2 gives 5 units of spacing on each side.
-            right = left = right = _hudAreaSize / (NumberOfPlants * 0.5f);
+            right = left = _hudAreaSize / (NumberOfPlants * 0.5f);
             leftSize = rightSize = left;
         }
         

@@ -49,8 +49,6 @@ public class KinectMouse : LocalMonoBehaviour
             return;
         }
 
-        var _gameManager = GameManager;
-
         _kinectController = KinectManager;
         _mouseClicker = _kinectController.KinectMouseClicker;
 

@@ -69,7 +69,7 @@ public class MenuScreenUserSelection : MenuScreenBase
         _currentPanelID = id;
 
         // Sorts users by name, so each page always has the same entries.
-        var users = UserManager.AllUsersActive.OrderBy(x => x.Name).ToArray(); ;
+        var users = UserManager.AllUsersActive.OrderBy(x => x.Name).ToArray();
 
         if (users.Length > 0)
         {

@@ -105,7 +105,7 @@ public abstract class MiniGameController : LocalMonoBehaviour
             // pause on and off.
             if (!TimeController.UIBlocked)
             {
-                ((Component)canvasController.DefaultCanvas).GetComponentInChildren<CanvasPause>().SetPause(!TimeController.GamePaused);
+                canvasController.DefaultCanvas.GetComponentInChildren<CanvasPause>().SetPause(!TimeController.GamePaused);
             }
         }
     }

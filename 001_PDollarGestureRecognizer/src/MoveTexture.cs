@@ -15,7 +15,7 @@ public class MoveTexture : MonoBehaviour
         _renderer = GetComponent<Renderer>();
         // A copied material keeps the offset from reaching other renderers that share the
         // original.
-        _mainMaterial = (Material)Instantiate(_renderer.sharedMaterial);
+        _mainMaterial = Instantiate(_renderer.sharedMaterial);
 
         _renderer.material = _mainMaterial;
         // The texture scale sets the wrap limit, made positive so a flipped scale still resets.

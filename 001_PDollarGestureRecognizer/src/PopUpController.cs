@@ -34,7 +34,7 @@ public class PopUpController : LocalMonoBehaviour
         if (holder)
         {
             // The holder is shown while its buttons are wired, then hidden again below.
-            holder.goHolder.gameObject.SetActive(true);
+            holder.goHolder.SetActive(true);
             {
                 if (holder.btYes)
                 {
@@ -64,7 +64,7 @@ public class PopUpController : LocalMonoBehaviour
                     holder.btOk.onClick.AddListener(() => { OnQuestionAnswered(true); });
                 }
             }
-            holder.goHolder.gameObject.SetActive(false);
+            holder.goHolder.SetActive(false);
         }
     }
 

@@ -230,13 +230,13 @@ public class SisTratPipeHolder : LocalMonoBehaviour, IPointerClickHandler
                 _pointFlowTo = _pointFlowTo + 1;
                 // The arrow direction cycles from up to left. none is skipped, and a value past
                 // either end wraps to the other end.
-                if ((int)_pointFlowTo > (int)PointTo.left)
+                if (_pointFlowTo > PointTo.left)
                     _pointFlowTo = PointTo.up;
             }
             else
             {
                 _pointFlowTo = _pointFlowTo - 1;
-                if ((int)_pointFlowTo < (int)PointTo.up)
+                if (_pointFlowTo < PointTo.up)
                     _pointFlowTo = PointTo.left;
             }
         }

@@ -33,8 +33,7 @@ public class TratBioPlant : TratBioObject
 
     private Vector3 GetKinectMousePosition()
     {
-        Vector3 mousePosition = CameraManager.CameraMain.ViewportToScreenPoint(KinectManager.KinectMouse.NormalizedPosition);
-        return mousePosition;
+        return CameraManager.CameraMain.ViewportToScreenPoint(KinectManager.KinectMouse.NormalizedPosition);
     }
 
     public override void Init(TratBioObjectHolder holder)

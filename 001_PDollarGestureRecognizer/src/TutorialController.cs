@@ -820,11 +820,9 @@ public class TutorialController : LocalMonoBehaviour
 
     if (Dialogue.Events.Count() > 0)
     {
-      var events = Dialogue.Events;
-
-      foreach (var eventType in events)
+      foreach (var eventType in Dialogue.Events)
       {
-        TutorialEvent eventInfo = this.events.FirstOrDefault(x => x.Type == eventType);
+        TutorialEvent eventInfo = events.FirstOrDefault(x => x.Type == eventType);
         if (eventInfo != null)
         {
           eventInfo.EventMethod();
