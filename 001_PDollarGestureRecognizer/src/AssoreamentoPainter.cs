@@ -213,11 +213,11 @@ public partial class AssoreamentoPainter : LocalMonoBehaviour
 
     public void SetHand()
     {
-        bool temp = _painting;
+        bool wasPainting = _painting;
         // A closed hand counts as painting. Only a change of state starts or stops a stroke.
         _painting = _kinectMouse.HandIsClosed;
         imgMouse.color = _painting ? Color.magenta : Color.white;
-        if (temp)
+        if (wasPainting)
         {
             if (!_painting)
                 StopPainting();

@@ -220,15 +220,15 @@ public class DepoQuiCollider : LocalMonoBehaviour, IPointerEnterHandler, IPointe
     public bool TestPointer(Vector3 pointer, int pointId)
     {
         bool checkResult = false;
-        Vector2 temp = rtHolder.sizeDelta * 0.5f;
+        Vector2 halfSize = rtHolder.sizeDelta * 0.5f;
 
-        if (rtHolder.position.x - temp.x < pointer.x)
+        if (rtHolder.position.x - halfSize.x < pointer.x)
         {
-            if (rtHolder.position.x + temp.x > pointer.x)
+            if (rtHolder.position.x + halfSize.x > pointer.x)
             {
-                if (rtHolder.position.y - temp.y < pointer.y)
+                if (rtHolder.position.y - halfSize.y < pointer.y)
                 {
-                    if (rtHolder.position.y + temp.y > pointer.y)
+                    if (rtHolder.position.y + halfSize.y > pointer.y)
                     {
                         checkResult = true;
                     }

@@ -57,28 +57,28 @@ public class DepoQuiFootHeal : LocalMonoBehaviour
             return;
 
         //usar perna certa
-        Vector3 headPos = _kinectController.JointsData[JointType.AnkleRight].position;
-        Vector3 hipPos = _kinectController.JointsData[JointType.AnkleLeft].position;
+        Vector3 rightAnklePos = _kinectController.JointsData[JointType.AnkleRight].position;
+        Vector3 leftAnklePos = _kinectController.JointsData[JointType.AnkleLeft].position;
 
         float percent = 0; 
         // Measures whichever leg has the higher ankle, which is taken as the one being lifted.
-        if (headPos.y > hipPos.y)
+        if (rightAnklePos.y > leftAnklePos.y)
         {
             Vector3 kneePosition = _kinectController.JointsData[JointType.KneeRight].position;
-            Vector3 hipKnee = _kinectController.JointsData[JointType.HipRight].position;
+            Vector3 hipPosition = _kinectController.JointsData[JointType.HipRight].position;
 
-            float completeDistance = Vector3.Distance(headPos, kneePosition) + Vector3.Distance(kneePosition, hipKnee);
-            float thisDistance = Vector3.Distance(headPos, hipKnee);
+            float completeDistance = Vector3.Distance(rightAnklePos, kneePosition) + Vector3.Distance(kneePosition, hipPosition);
+            float thisDistance = Vector3.Distance(rightAnklePos, hipPosition);
 
             percent = thisDistance / completeDistance;
         }
         else
         {
             Vector3 kneePosition = _kinectController.JointsData[JointType.KneeLeft].position;
-            Vector3 hipKnee = _kinectController.JointsData[JointType.HipLeft].position;
+            Vector3 hipPosition = _kinectController.JointsData[JointType.HipLeft].position;
 
-            float completeDistance = Vector3.Distance(hipPos, kneePosition) + Vector3.Distance(kneePosition, hipKnee);
-            float thisDistance = Vector3.Distance(hipPos, hipKnee);
+            float completeDistance = Vector3.Distance(leftAnklePos, kneePosition) + Vector3.Distance(kneePosition, hipPosition);
+            float thisDistance = Vector3.Distance(leftAnklePos, hipPosition);
 
             percent = thisDistance / completeDistance;
         }

@@ -129,35 +129,35 @@ public class DialogueController : LocalMonoBehaviour
         else
             currentIndex = -1;
 
-        var temp1 = Resources.LoadAll<Sprite>("ArtsContents/Personagens/Retratos/TEX_Retratos");
-        var temp2 = Resources.LoadAll<Sprite>("ArtsContents/Personagens/Retratos/TEX_Personagens");
+        var retratos = Resources.LoadAll<Sprite>("ArtsContents/Personagens/Retratos/TEX_Retratos");
+        var personagens = Resources.LoadAll<Sprite>("ArtsContents/Personagens/Retratos/TEX_Personagens");
 
         // Portraits are indexed by the CharTalking value. The order of sprites in each loaded
         // sheet decides which character gets which picture.
         charSprites = new Sprite[10];
-        charSprites[(int)CharTalking.Cavaleira1] = temp1[0];
-        charSprites[(int)CharTalking.Cavaleira2] = temp1[1];
-        charSprites[(int)CharTalking.Liliana] = temp1[2];
-        charSprites[(int)CharTalking.Pintamonstro] = temp1[3];
-        charSprites[(int)CharTalking.Shimazu] = temp2[0];
-        charSprites[(int)CharTalking.Rock] = temp2[1];
-        charSprites[(int)CharTalking.Kazuko] = temp2[2];
-        charSprites[(int)CharTalking.Bell] = temp2[3];
-        charSprites[(int)CharTalking.Leild] = temp2[4];
-        charSprites[(int)CharTalking.Narrador] = temp2[5];
+        charSprites[(int)CharTalking.Cavaleira1] = retratos[0];
+        charSprites[(int)CharTalking.Cavaleira2] = retratos[1];
+        charSprites[(int)CharTalking.Liliana] = retratos[2];
+        charSprites[(int)CharTalking.Pintamonstro] = retratos[3];
+        charSprites[(int)CharTalking.Shimazu] = personagens[0];
+        charSprites[(int)CharTalking.Rock] = personagens[1];
+        charSprites[(int)CharTalking.Kazuko] = personagens[2];
+        charSprites[(int)CharTalking.Bell] = personagens[3];
+        charSprites[(int)CharTalking.Leild] = personagens[4];
+        charSprites[(int)CharTalking.Narrador] = personagens[5];
 
         // The pools are sized to the largest image count of any entry, so every entry finds enough
         // slots. If no entry has images, the pools are empty.
-        var temp3 = 0;
+        var maxLenImages = 0;
         for (var i = 0; i < dialogues.Count; i++)
-            temp3 = Mathf.Max(temp3, dialogues[i].Images.Length);
+            maxLenImages = Mathf.Max(maxLenImages, dialogues[i].Images.Length);
         
-        rectMasks = new RectTransform[temp3];
-        rectImages = new RectTransform[temp3];
-        rectMasksWorld = new RectTransform[temp3];
-        rectImagesWorld = new RectTransform[temp3];
+        rectMasks = new RectTransform[maxLenImages];
+        rectImages = new RectTransform[maxLenImages];
+        rectMasksWorld = new RectTransform[maxLenImages];
+        rectImagesWorld = new RectTransform[maxLenImages];
 
-        for (var i = 0; i < temp3; i++)
+        for (var i = 0; i < maxLenImages; i++)
         {
             // Slot 0 reuses the scene's base objects, and later slots are copies parented beside
             // them. The scale is reset because reparenting can change it.
@@ -307,8 +307,8 @@ public class DialogueController : LocalMonoBehaviour
         CharImage.rectTransform.sizeDelta = CharSize;
         
 
-        var temp1 = shownImages = new List<RectTransform>();
-        var temp2 = shownObjects = new List<GameObject>();
+        var rectTransforms = shownImages = new List<RectTransform>();
+        var gameObjects = shownObjects = new List<GameObject>();
         var rectImage = default(RectTransform);
         var rectMask = default(RectTransform);
 
@@ -328,8 +328,8 @@ public class DialogueController : LocalMonoBehaviour
             rectImage.gameObject.SetActive(true);
             rectMask.gameObject.SetActive(true);
 
-            temp1.Add(rectImage);
-            temp1.Add(rectMask);
+            rectTransforms.Add(rectImage);
+            rectTransforms.Add(rectMask);
 
             rectImage.GetComponent<Image>().sprite = ImagesHolderSprites[(int)Images[i].ImageType];
 
@@ -400,11 +400,11 @@ public class DialogueController : LocalMonoBehaviour
 
             // The matching extra object, if one is set, is shown together with the images and
             // hidden again after the line.
-            var temp3 = ImagesReferences.FirstOrDefault(x => x.ImageType == Images[i].ImageType).Sprite;
-            if (temp3)
-                temp2.Add(temp3);
+            var imageObject = ImagesReferences.FirstOrDefault(x => x.ImageType == Images[i].ImageType).Sprite;
+            if (imageObject)
+                gameObjects.Add(imageObject);
         }
-        foreach (var i in temp2)
+        foreach (var i in gameObjects)
             i.SetActive(true);
 
         // This is half the canvas height. The box pivot is put on its own edge, so the box sits
@@ -450,19 +450,19 @@ public class DialogueController : LocalMonoBehaviour
             // bottom right. With no portrait size it always goes to the bottom right.
             if (BoxAnchor < BoxAnchor.UpperLeft)
             {
-                var sBase1 = Camera.main.ViewportToScreenPoint(new Vector3(0.90F, 0.90F, 0));
-                rectSkipDialogue.position = new Vector2(sBase1.x, sBase1.y);
+                var screenPoint = Camera.main.ViewportToScreenPoint(new Vector3(0.90F, 0.90F, 0));
+                rectSkipDialogue.position = new Vector2(screenPoint.x, screenPoint.y);
             }
             else
             {
-                var sBase2 = Camera.main.ViewportToScreenPoint(new Vector3(0.90F, 0.1F, 0));
-                rectSkipDialogue.position = new Vector2(sBase2.x, sBase2.y);
+                var screenPoint = Camera.main.ViewportToScreenPoint(new Vector3(0.90F, 0.1F, 0));
+                rectSkipDialogue.position = new Vector2(screenPoint.x, screenPoint.y);
             }
         }
         else
         {
-            var sBase3 = Camera.main.ViewportToScreenPoint(new Vector3(0.90F, 0.1F, 0));
-            rectSkipDialogue.position = new Vector2(sBase3.x, sBase3.y);
+            var screenPoint = Camera.main.ViewportToScreenPoint(new Vector3(0.90F, 0.1F, 0));
+            rectSkipDialogue.position = new Vector2(screenPoint.x, screenPoint.y);
         }
 
         BoxHolder.sizeDelta = BoxSize;
@@ -553,10 +553,10 @@ public class DialogueController : LocalMonoBehaviour
         // never count as words.
         yield return new WaitForSeconds((qtd) * 0.5F);
 
-        foreach (var i in temp2)
+        foreach (var i in gameObjects)
             i.SetActive(false);
 
-        foreach (var i in temp1)
+        foreach (var i in rectTransforms)
             i.gameObject.SetActive(false);
 
         // The last entry ends the dialogue. Any other entry chains straight into the next one.

@@ -15,12 +15,12 @@ public class FontesPoluicaoHand : MonoBehaviour {
 
         if (other.CompareTag("GameObject"))
         {
-            FontesPoluicaoObject temp = other.GetComponent<FontesPoluicaoObject>();
+            FontesPoluicaoObject touchedObject = other.GetComponent<FontesPoluicaoObject>();
 
             // Only objects lying on the ground can be picked up.
-            if (temp.CurrentState == FontesPoluicaoObject.State.Free)
+            if (touchedObject.CurrentState == FontesPoluicaoObject.State.Free)
             {
-                holdedObject = temp;
+                holdedObject = touchedObject;
                 holdedObject.Collect(transform);
             }
         }

@@ -127,10 +127,10 @@ public class FontesPoluicaoObject : LocalMonoBehaviour
         _speed = velocity;
         if (isTutorial)
         {
-            var a = _controller.receivers.FirstOrDefault(x => x.fonteEsperada == tipoDePoluicao);
+            var receiver = _controller.receivers.FirstOrDefault(x => x.fonteEsperada == tipoDePoluicao);
             // Multiplied by -2 here and again when stored, the two negations cancel and the final
             // direction points at the receiver.
-            newDirection = ((a.transform.position - transform.position) * -2).normalized;
+            newDirection = ((receiver.transform.position - transform.position) * -2).normalized;
             _rigidbody.velocity = Vector3.zero;
             _speed = _controller.ObjectsVelocity;
 

@@ -11,11 +11,11 @@ public class FontesPoluicaoReceiver : MonoBehaviour
 
     private void OnTriggerEnter(Collider collider)
     {
-        FontesPoluicaoObject objtest = collider.GetComponent<FontesPoluicaoObject>();
+        FontesPoluicaoObject enteredObject = collider.GetComponent<FontesPoluicaoObject>();
         // On tablet only thrown items count; otherwise an item carried into the station is
         // absorbed too.
-        if (objtest != null)
-            if (GameController.VersaoTablet ? objtest.CurrentState == FontesPoluicaoObject.State.Throwed : objtest.CurrentState == FontesPoluicaoObject.State.Throwed || objtest.CurrentState == FontesPoluicaoObject.State.Collected)
-                objtest.Absorb(fonteEsperada, transform.position - Vector3.forward, particlePosition.position);
+        if (enteredObject != null)
+            if (GameController.VersaoTablet ? enteredObject.CurrentState == FontesPoluicaoObject.State.Throwed : enteredObject.CurrentState == FontesPoluicaoObject.State.Throwed || enteredObject.CurrentState == FontesPoluicaoObject.State.Collected)
+                enteredObject.Absorb(fonteEsperada, transform.position - Vector3.forward, particlePosition.position);
     }
 }

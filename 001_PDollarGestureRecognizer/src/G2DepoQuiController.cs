@@ -372,8 +372,8 @@ public class G2DepoQuiController : MiniGameController
                     
                     // Chooses only among holders that are not already active, so one holder never
                     // carries two cracks.
-                    List<DepoQuiCollider> aux = _holders.Where(x => !x.Active).ToList();
-                    DepoQuiCollider randomHolder = aux[Random.Range(0, aux.Count)];
+                    List<DepoQuiCollider> freeHolders = _holders.Where(x => !x.Active).ToList();
+                    DepoQuiCollider randomHolder = freeHolders[Random.Range(0, freeHolders.Count)];
                     randomHolder.Activate(GetCrack());
                     _activeHolders.Add(randomHolder);
                                         

@@ -30,11 +30,11 @@ public class G3DejSolE1ThrowObjectController : GuideEventController
         G3DejetosSolidosController manager = (G3DejetosSolidosController)MiniGameManager;
         manager.canShot = true;
 
-        // Uses the first configured type; a missing prefab entry leaves t null.
+        // Uses the first configured type; a missing prefab entry leaves prefab null.
         DejSolObjType type = manager.ObjsTypes[0];
-        G3DejSolObjsPrefabs t = manager.objsPrefabs.FirstOrDefault(x => x.Type == type);
+        G3DejSolObjsPrefabs prefab = manager.objsPrefabs.FirstOrDefault(x => x.Type == type);
 
-        go = Instantiate(t.Prefab);
+        go = Instantiate(prefab.Prefab);
         go.transform.SetParent(manager.trnHolderItens);
         // Spawns one unit to the right of the normal spawn point.
         go.transform.localPosition = manager._spawnPos + Vector3.right;

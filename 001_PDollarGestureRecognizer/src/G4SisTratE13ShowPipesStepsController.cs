@@ -24,10 +24,10 @@ public class G4SisTratE13ShowPipesStepsController : GuideEventController
             Steps = 4,
         };
 
-        // Every index from 0 to 4 is marked as an extra step.
-        List<int> extraSteps = new List<int>() { 0, 1, 2, 3, 4 };
+        // Path positions 0 to 4 each get a special pipe.
+        List<int> indexSpecialPipes = new List<int>() { 0, 1, 2, 3, 4 };
 
-        manager.CreateStageTutorial(0, extraSteps, false);
+        manager.CreateStageTutorial(0, indexSpecialPipes, false);
     }
 
     public override void StartEvent()

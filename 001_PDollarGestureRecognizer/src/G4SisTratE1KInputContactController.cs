@@ -21,8 +21,8 @@ public class G4SisTratE1KInputContactController : GuideEventController
         // Unpauses so the board and hand tracking respond while this step waits.
         TimeManager.SetPause(false, true);
 
-        List<int> sInt = new List<int>() { 2, 4, 6 };
-        manager.CreateStageTutorial(4, sInt, false);
+        List<int> indexSpecialPipes = new List<int>() { 2, 4, 6 };
+        manager.CreateStageTutorial(4, indexSpecialPipes, false);
 
         manager._kinectHands.onHover = OnKinectHover;
 

@@ -19,8 +19,8 @@ public class G4SisTratE4MInputRotatePipeController : GuideEventController
 
         manager.tutorialLevelConfig = new G4SisTratLevelConfig() { Collums = 3, Rows = 3, SpecialPipes = 3, Steps = 6 };
 
-        List<int> sInt = new List<int>() { 2, 4, 6 };
-        manager.CreateStageTutorial(4, sInt, false);
+        List<int> indexSpecialPipes = new List<int>() { 2, 4, 6 };
+        manager.CreateStageTutorial(4, indexSpecialPipes, false);
     }
 
     public override void StartEvent()

@@ -32,14 +32,14 @@ public class G4SisTratE9SolveNewController : GuideEventController
         // FillDuration is taken from the inspector value each time the board is rebuilt.
         manager.tutorialLevelConfig = new G4SisTratLevelConfig() { Collums = 3, Rows = 3, SpecialPipes = 3, Steps = 6, FillDuration = fillDurationTutorial };
 
-        List<int> sInt = new List<int>() { 2, 4, 6 };
+        List<int> indexSpecialPipes = new List<int>() { 2, 4, 6 };
 
         // The old board fades out, and only then is it destroyed and rebuilt with every pipe
         // unlocked.
         manager.FadePipeHolder(false, delegate ()
         {
             manager.DestroyGame();
-            manager.CreateStageTutorial(-1, sInt, true);
+            manager.CreateStageTutorial(-1, indexSpecialPipes, true);
 
             foreach (SisTratPipeHolder pipe in manager._pipesList)
             {

@@ -251,9 +251,9 @@ public class G4SistTratamentoController : MiniGameController
                 // 10; if the summed fill is 4, the score is (10 - 4) * 100 / 10 = 60.
                 int totalPipesFilled = selectedPipesID.Count + 1;
                 float pipesOverflow = totalPipesFilled - filledPipesOverfill;
-                float finalScale = pipesOverflow * 100 / totalPipesFilled;
+                float percentage = pipesOverflow * 100 / totalPipesFilled;
 
-                NextStage(true, finalScale);
+                NextStage(true, percentage);
 
             }
             else
@@ -348,9 +348,9 @@ public class G4SistTratamentoController : MiniGameController
                 }
             }
         }
-        catch (System.NullReferenceException nulll)
+        catch (System.NullReferenceException e)
         {
-            Debug.Log("ID: " + id + " -> " + nulll.Message);
+            Debug.Log("ID: " + id + " -> " + e.Message);
         }
 
         return -1;
@@ -509,9 +509,9 @@ public class G4SistTratamentoController : MiniGameController
         for (int i = 0; i < SpecialPipes; i++) // Adiciona especiais no caminho pelos tipos
         {
             int indexPathPosition = selectedPipesID[pathsRandomPositions[i]];
-            PipeType specialPosition = specialsPipesType[i];
+            PipeType specialType = specialsPipesType[i];
 
-            _pipesList[indexPathPosition].Init(specialPosition);
+            _pipesList[indexPathPosition].Init(specialType);
         }
         #endregion
 
@@ -666,9 +666,9 @@ public class G4SistTratamentoController : MiniGameController
         for (int i = 0; i < SpecialPipes; i++) // Adiciona especiais no caminho pelos tipos
         {
             int indexPathPosition = indexSpecialPipes[i];
-            PipeType specialPosition = specialsPipesType[i];
+            PipeType specialType = specialsPipesType[i];
 
-            _pipesList[pathsRandomPositions[indexPathPosition]].Init(specialPosition);
+            _pipesList[pathsRandomPositions[indexPathPosition]].Init(specialType);
         }
         #endregion
 

@@ -449,7 +449,7 @@ public class G6TratamentoBiologicoController : MiniGameController
         float tmpX = divHolderPos.x;
 
         //divisões
-        int iii = 0;
+        int divID = 0;
         for (int j = 0; j < Row; j++)
         {
             // Even rows hold one tank fewer and shift half a spacing right, which staggers the
@@ -467,19 +467,19 @@ public class G6TratamentoBiologicoController : MiniGameController
             for (int i = 0; i < _colunas; i++)
             {
                 TratBioObjectHolder obj = Instantiate(_prfObjHolder);
-                obj.name = "#Div" + iii.ToString("00");
+                obj.name = "#Div" + divID.ToString("00");
                 obj.transform.SetParent(trnArea);
                 obj.transform.localRotation = Quaternion.identity;
                 obj.transform.localScale = DivisionSize;
                 obj.transform.localPosition = divHolderPos;
 
                 TratBioDejLiquido dejeto = Instantiate(_prfDejetoLiquido);
-                dejeto.name = _prfDejetoLiquido.name + " " + iii;
+                dejeto.name = _prfDejetoLiquido.name + " " + divID;
                 dejeto.gameObject.SetParentAndZero( obj.transform);
 
-                obj.Set(iii, dejeto);
+                obj.Set(divID, dejeto);
                 _divHolders.Add(obj);
-                iii++;
+                divID++;
 
                 divHolderPos.x += SpaceBetweenDivision.x;
             }

@@ -46,8 +46,8 @@ public class KinectCharacter : LocalMonoBehaviour {
     private Hands _hands;
     private Dictionary<JointType, BoneJoint> _BonesFromJoint;
     private KinectController _kinectController;
-    private FaceFrameSource _faceFrameSources;
-    private FaceFrameReader _faceFrameReaders;
+    private FaceFrameSource _faceFrameSource;
+    private FaceFrameReader _faceFrameReader;
     private bool _movingFreely;
     private bool _freezeX;
     private bool _freezeY;
@@ -138,8 +138,8 @@ public class KinectCharacter : LocalMonoBehaviour {
                             FaceFrameFeatures.RightEyeClosed |
                             FaceFrameFeatures.LeftEyeClosed |
                             Microsoft.Kinect.Face.FaceFrameFeatures.LookingAway;
-            _faceFrameSources = FaceFrameSource.Create(sensor, 0, faceFrameFeatures);
-            _faceFrameReaders = _faceFrameSources.OpenReader();
+            _faceFrameSource = FaceFrameSource.Create(sensor, 0, faceFrameFeatures);
+            _faceFrameReader = _faceFrameSource.OpenReader();
         }
         else
         {
@@ -227,42 +227,42 @@ public class KinectCharacter : LocalMonoBehaviour {
     {
         if (_movingFreely)
         {
-            var direction = _kinectController.GetJointPosition(JointType.SpineBase);
+            var targetPosition = _kinectController.GetJointPosition(JointType.SpineBase);
             if (FreezeZ)
-                direction.z = root.localPosition.z;
+                targetPosition.z = root.localPosition.z;
             if (FreezeX)
-                direction.x = root.localPosition.x;
+                targetPosition.x = root.localPosition.x;
             // With FreezeY off, height comes from crouch depth rather than the tracked spine
             // height.
-            direction.y = FreezeY ? root.localPosition.y : SetY();
+            targetPosition.y = FreezeY ? root.localPosition.y : GetY();
 
             // A frozen axis keeps the root's position as it is, unscaled.
             if (!FreezeX)
-                direction.x *= AxisMultiplier.x;
+                targetPosition.x *= AxisMultiplier.x;
             if (!FreezeY)
-                direction.y *= AxisMultiplier.y;
+                targetPosition.y *= AxisMultiplier.y;
             if (!FreezeZ)
-                direction.z *= AxisMultiplier.z;
+                targetPosition.z *= AxisMultiplier.z;
 
             // Only x and y are clamped; z is left to AxisMultiplier.
-            direction.x = Mathf.Clamp(direction.x, minRef.x, maxRef.x);
-            direction.y = Mathf.Clamp(direction.y, minRef.y, maxRef.y);
+            targetPosition.x = Mathf.Clamp(targetPosition.x, minRef.x, maxRef.x);
+            targetPosition.y = Mathf.Clamp(targetPosition.y, minRef.y, maxRef.y);
 
-            // NaN from SetY would corrupt root; the frame keeps its old position and skips bone
+            // NaN from GetY would corrupt root; the frame keeps its old position and skips bone
             // rotation too.
-            if (float.IsNaN(direction.y))
+            if (float.IsNaN(targetPosition.y))
                 return;
 
             // Eases toward the target at a rate of 4 per second, so the root moves a fraction of
             // the gap each step.
-            root.localPosition = Vector3.Lerp(root.localPosition, direction, Time.deltaTime * 4);
+            root.localPosition = Vector3.Lerp(root.localPosition, targetPosition, Time.deltaTime * 4);
         }
 
         for (JointType j = JointType.SpineBase; j <= JointType.ThumbRight; j++)
             SetBoneRotation(j);
     }
 
-    private float SetY()
+    private float GetY()
     {
         Vector3 f1 = _kinectController.GetJointPosition(JointType.FootRight);
         Vector3 f2 = _kinectController.GetJointPosition(JointType.FootLeft);
@@ -333,10 +333,10 @@ public class KinectCharacter : LocalMonoBehaviour {
             return;
 
         // The face source must follow the current body's tracking id before frames are useful.
-        _faceFrameSources.TrackingId = body.TrackingId;
-        if (_faceFrameSources.IsTrackingIdValid)
+        _faceFrameSource.TrackingId = body.TrackingId;
+        if (_faceFrameSource.IsTrackingIdValid)
         {
-            using (var frame = _faceFrameReaders.AcquireLatestFrame())
+            using (var frame = _faceFrameReader.AcquireLatestFrame())
             {
                 if (frame != null)
                 {
@@ -355,13 +355,13 @@ public class KinectCharacter : LocalMonoBehaviour {
                         if (RotateNeck && _BonesFromJoint.ContainsKey(JointType.Neck))
                         {
                             Vector4 q = ToVector4(result.FaceRotationQuaternion);
-                            var BFJN = _BonesFromJoint[JointType.Neck];
+                            var neckBone = _BonesFromJoint[JointType.Neck];
                             // Resets to the rest pose first so the yaw is applied absolutely each
                             // frame.
-                            BFJN.trnBone.localRotation = BFJN.baseRotation;
+                            neckBone.trnBone.localRotation = neckBone.baseRotation;
                             // Face yaw is applied as a rotation about the head's local x, inverted
                             // via 360 minus the angle.
-                            BFJN.trnBone.Rotate(Vector3.right * (360 - new Quaternion(q.x, q.y, q.z, q.w).eulerAngles.y), Space.Self);
+                            neckBone.trnBone.Rotate(Vector3.right * (360 - new Quaternion(q.x, q.y, q.z, q.w).eulerAngles.y), Space.Self);
                         }
                     }
                 }

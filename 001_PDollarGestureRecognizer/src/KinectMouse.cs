@@ -53,8 +53,8 @@ public class KinectMouse : LocalMonoBehaviour
         _mouseClicker = _kinectController.KinectMouseClicker;
 
         var canvasParent = CanvasManager.MouseCanvas;
-        var haheu = Resources.Load("ArtsContents/Misc/Prefab/Canvas/PRF_MouseHolder", typeof(KinectMouseHolder)) as KinectMouseHolder;
-        mouseHolder = Instantiate(haheu, canvasParent.RectTransform, true);
+        var mouseHolderPrefab = Resources.Load("ArtsContents/Misc/Prefab/Canvas/PRF_MouseHolder", typeof(KinectMouseHolder)) as KinectMouseHolder;
+        mouseHolder = Instantiate(mouseHolderPrefab, canvasParent.RectTransform, true);
         mouseHolder.Init();
 
         _rtMouse = mouseHolder.holder;
@@ -190,10 +190,10 @@ public class KinectMouse : LocalMonoBehaviour
 
         // Posição normalizada em relação aos pontos
         _wristDistance = _wrist - _shoulder;
-        float handDistance = Vector3.Distance(_shoulder, _elbow) + Vector3.Distance(_elbow, _wrist);
+        float armLength = Vector3.Distance(_shoulder, _elbow) + Vector3.Distance(_elbow, _wrist);
         // Example: a wrist 0.3 m right of the shoulder with an arm length of 0.6 m gives x = 0.5.
         // That falls inside [-0.1, 0.6] and maps to (0.5+0.1)*1.43 ≈ 0.86.
-        _wristDistance /= handDistance;
+        _wristDistance /= armLength;
 
         // Clampa a posição pra dentro da area do mouse
         _wristDistance.x = Mathf.Clamp(_wristDistance.x, min.x, max.x);

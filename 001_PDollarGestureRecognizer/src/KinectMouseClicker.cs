@@ -30,14 +30,14 @@ public class KinectMouseClicker : LocalMonoBehaviour
     {
         var canvasManager = CanvasManager;
 
-        List<GraphicRaycaster> temp = new List<GraphicRaycaster>();
+        List<GraphicRaycaster> raycasters = new List<GraphicRaycaster>();
         // The order sets priority: popups first, then the menu, then the default canvas. The first
         // interactable hit stops the search.
-        if (canvasManager.PopUpCanvas) temp.Add(canvasManager.PopUpCanvas.GraphicRaycaster);
-        if (canvasManager.MenuCanvas) temp.Add(canvasManager.MenuCanvas.GraphicRaycaster);
-        if (canvasManager.DefaultCanvas) temp.Add(canvasManager.DefaultCanvas.GraphicRaycaster);
+        if (canvasManager.PopUpCanvas) raycasters.Add(canvasManager.PopUpCanvas.GraphicRaycaster);
+        if (canvasManager.MenuCanvas) raycasters.Add(canvasManager.MenuCanvas.GraphicRaycaster);
+        if (canvasManager.DefaultCanvas) raycasters.Add(canvasManager.DefaultCanvas.GraphicRaycaster);
 
-        _graphicRaycasters = temp.ToArray();
+        _graphicRaycasters = raycasters.ToArray();
 
         _kinectMouse = KinectManager.KinectMouse;
         _imgToFill = _kinectMouse.mouseHolder.imgToFill;
@@ -137,8 +137,8 @@ public class KinectMouseClicker : LocalMonoBehaviour
             _testTimer -= MouseOverTestFrequence;
 
             var results = new List<RaycastResult>();
-            PointerEventData _pointerData = new PointerEventData(null);
-            _pointerData.position = _kinectMouse.GetRelativePosition(new Vector2(Screen.width, Screen.height));
+            PointerEventData pointerData = new PointerEventData(null);
+            pointerData.position = _kinectMouse.GetRelativePosition(new Vector2(Screen.width, Screen.height));
 
             bool found = false;
             for (int i = 0; i < _graphicRaycasters.Length; i++)
@@ -146,7 +146,7 @@ public class KinectMouseClicker : LocalMonoBehaviour
                 if (found) break;
 
                 results.Clear();
-                _graphicRaycasters[i].Raycast(_pointerData, results);
+                _graphicRaycasters[i].Raycast(pointerData, results);
                 if (results != null && results.Count > 0)
                 {
                     for (int j = 0; j < results.Count; j++)

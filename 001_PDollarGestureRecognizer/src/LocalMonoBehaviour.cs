@@ -83,9 +83,9 @@ public class LocalMonoBehaviour : MonoBehaviour
                 canvasManager = GameManager.GetComponentInChildren<CanvasController>();
                 if (canvasManager == null)
                 {
-                    GameObject gmTime = new GameObject("CanvasController");
-                    gmTime.transform.SetParent(GameManager.transform);
-                    canvasManager = gmTime.AddComponent<CanvasController>();
+                    GameObject gmCanvas = new GameObject("CanvasController");
+                    gmCanvas.transform.SetParent(GameManager.transform);
+                    canvasManager = gmCanvas.AddComponent<CanvasController>();
                 }
 			}
 			return canvasManager;

@@ -39,7 +39,7 @@ public class MenuScreenLevelSelection : MenuScreenBase {
 		// Indexed by the current mini game id, so this user must already have an entry for that
 		// game.
 		var userData = UserController.Current.Games[GameController.CurrentMiniGameId];
-		int click = 0;
+		int lastUnlockedLevel = 0;
 		var unlockFreeMode = false;
 
 		if (userData.Performances.Count > 0)
@@ -51,7 +51,7 @@ public class MenuScreenLevelSelection : MenuScreenBase {
 				// The highest level played so far unlocks the next one; for example, best level 1
 				// enables buttons 0 to 2.
 				var lastPerformaceOfTheGame = performaceOfTheGame.OrderByDescending(x => x.Level).First();
-				click = lastPerformaceOfTheGame.Level + 1;
+				lastUnlockedLevel = lastPerformaceOfTheGame.Level + 1;
 
 				// Free mode opens once level index 2, or the free level itself, has a scored run.
 				unlockFreeMode = lastPerformaceOfTheGame.Level >= 2;
@@ -60,10 +60,10 @@ public class MenuScreenLevelSelection : MenuScreenBase {
 
 		for (int i = 0; i < btLevel.Length; i++)
 		{
-			// Buttons up to and including click can be pressed; with no history only level 0 is
-			// enabled.
-			btLevel[i].button.interactable = (i <= click);
-			if (i <= click)
+			// Buttons up to and including lastUnlockedLevel can be pressed; with no history only
+			// level 0 is enabled.
+			btLevel[i].button.interactable = (i <= lastUnlockedLevel);
+			if (i <= lastUnlockedLevel)
 			{
 				if (userData.Performances.Count > 0)
 				{

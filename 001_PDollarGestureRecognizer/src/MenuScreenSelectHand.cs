@@ -104,10 +104,10 @@ public class MenuScreenSelectHand : MenuScreenBase
 	private bool TestHandsPosition(JointType jointToTest)
 	{
 		Vector3 headPos 	= _kinectController.GetJointPosition(JointType.Head);
-		Vector3 tempHandPos	= _kinectController.GetJointPosition(jointToTest);
+		Vector3 wristPos	= _kinectController.GetJointPosition(jointToTest);
 
 		// The wrist must be more than 2 units above the head in Kinect joint space.
-		if (tempHandPos.y > headPos.y && tempHandPos.y - headPos.y > 2)
+		if (wristPos.y > headPos.y && wristPos.y - headPos.y > 2)
 			return true;
 
 		return false;

@@ -61,26 +61,26 @@ public class PlayerCharHolder : LocalMonoBehaviour
     private bool AccelerationIsNotNull()
     {
 		var acceleration = UnityEngine.Input.acceleration;
-		double var = 0.05;
-		double varNeg = -0.05;
+		double threshold = 0.05;
+		double negativeThreshold = -0.05;
 		
-		return acceleration.x > var || acceleration.x < varNeg;
+		return acceleration.x > threshold || acceleration.x < negativeThreshold;
     }
 
     private bool AccelerationIsRight()
     {
         var acceleration = Input.acceleration;
-        double var = 0.05;
+        double threshold = 0.05;
         
-        return acceleration.x > var;
+        return acceleration.x > threshold;
     }
 
     private bool AccelerationIsLeft()
     {
         var acceleration = Input.acceleration;
-        double var = -0.05;
+        double negativeThreshold = -0.05;
         
-        return acceleration.x < var;
+        return acceleration.x < negativeThreshold;
     }
 
     /// <summary>

@@ -41,15 +41,15 @@ public class PlayerMoviment : LocalMonoBehaviour
     {
 		if (GameController.VersaoTablet)
 		{
-			var dir = Input.acceleration;
+			var acceleration = Input.acceleration;
 			if (moveHorizontal)
 			{
-				bool move = MobileMoveTest(Vector3.right, dir.x, deathZonePositive.x, deathZoneNegative.x, limitPositive.x, limitNegative.x, playerSpeed.x);
+				bool move = MobileMoveTest(Vector3.right, acceleration.x, deathZonePositive.x, deathZoneNegative.x, limitPositive.x, limitNegative.x, playerSpeed.x);
 				// Inside the dead zone the player keeps drifting at half speed in the last tilt
 				// direction. Before any tilt the force is 0.
 				if (move)
 				{
-					_movingForceRight = dir.x > deathZonePositive.x ? 1 : -1;
+					_movingForceRight = acceleration.x > deathZonePositive.x ? 1 : -1;
 				}
 				else
 				{
@@ -62,7 +62,7 @@ public class PlayerMoviment : LocalMonoBehaviour
 				// tilt is ignored in the editor.
 				var addedY = 0.16667f;
 				
-				float accelerationY = dir.y + addedY;
+				float accelerationY = acceleration.y + addedY;
                 if (!UnityEngine.Application.isEditor)
                 {
                     MobileMoveTestY(Vector3.up, accelerationY, deathZonePositive.y, deathZoneNegative.y, limitPositive.y, limitNegative.y, playerSpeed.y);
@@ -124,14 +124,14 @@ public class PlayerMoviment : LocalMonoBehaviour
 
 			if (moveVertical)
 			{
-				var head = _kinectController.GetJointPosition(Joint.SpineShoulder);
+				var shoulder = _kinectController.GetJointPosition(Joint.SpineShoulder);
 				var chest = _kinectController.GetJointPosition(Joint.SpineMid);
-				var spinedis = Vector3.Distance(hips, chest) + Vector3.Distance(chest, head);
+				var spinedis = Vector3.Distance(hips, chest) + Vector3.Distance(chest, shoulder);
 
 				// Knee depth relative to the shoulder, in spine lengths. The knee with the larger
 				// magnitude is used.
-				float kneeRight = (head.z - _kinectController.GetJointPosition(Joint.KneeRight).z) / spinedis;
-				float kneeLeft = (head.z - _kinectController.GetJointPosition(Joint.KneeLeft).z) / spinedis;
+				float kneeRight = (shoulder.z - _kinectController.GetJointPosition(Joint.KneeRight).z) / spinedis;
+				float kneeLeft = (shoulder.z - _kinectController.GetJointPosition(Joint.KneeLeft).z) / spinedis;
 
 				if (float.IsNaN(kneeRight) || float.IsNaN(kneeLeft))
 					return;

@@ -73,17 +73,17 @@ public class SisTratPathFinder : MonoBehaviour
         }
         else
         {
-            List<Path> listTest = fileData.text.XmlDeserialize<List<Path>>();
+            List<Path> storedPaths = fileData.text.XmlDeserialize<List<Path>>();
             // The upper bound of Random.Range for ints is exclusive, so any stored route can be
             // picked. An empty list has no valid index.
-            int nextIndex = UnityEngine.Random.Range(0, listTest.Count);
+            int nextIndex = UnityEngine.Random.Range(0, storedPaths.Count);
             if (forcedIndex!=-1)
             {
                 // No bounds check is made, so a forced index must be lower than the number of
                 // stored routes.
                 nextIndex = forcedIndex;
             }
-            sendPath = listTest[nextIndex];
+            sendPath = storedPaths[nextIndex];
         }
         
         return sendPath;

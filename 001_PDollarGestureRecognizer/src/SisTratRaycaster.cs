@@ -166,7 +166,7 @@ public class SisTratRaycaster : LocalMonoBehaviour
         Vector3 jointPositionRight = _kinectController.JointsData[JointType.AnkleRight].position, jointPositionLeft = _kinectController.JointsData[JointType.AnkleLeft].position;
 
 
-        float pos = 0f;
+        float percent = 0f;
 
         // Only the higher ankle is measured, because that is the lifted leg.
         if (jointPositionRight.y > jointPositionLeft.y)
@@ -176,24 +176,24 @@ public class SisTratRaycaster : LocalMonoBehaviour
             // The ratio is the straight ankle-to-hip distance over the length along the bent leg.
             // It is 1 when the leg is fully straight. For example, segments of 0.4 and 0.45 with a
             // direct distance of 0.8 give about 0.94.
-            float distanceBetweenJointsWho = Vector3.Distance(jointPositionRight, jointPositionRightKnee) + Vector3.Distance(jointPositionRightKnee, jointPositionRightHip);
-            float distanceBetweenEndHipWho = Vector3.Distance(jointPositionRight, jointPositionRightHip);
-            pos = (distanceBetweenEndHipWho) / (distanceBetweenJointsWho);
+            float completeDistance = Vector3.Distance(jointPositionRight, jointPositionRightKnee) + Vector3.Distance(jointPositionRightKnee, jointPositionRightHip);
+            float thisDistance = Vector3.Distance(jointPositionRight, jointPositionRightHip);
+            percent = (thisDistance) / (completeDistance);
         }
         else
         {
             Vector3 jointPositionLeftKnee = _kinectController.JointsData[JointType.KneeLeft].position;
             Vector3 jointPositionLeftHip = _kinectController.JointsData[JointType.HipLeft].position;
-            float distanceBetweenJointsWho = Vector3.Distance(jointPositionLeft, jointPositionLeftKnee) + Vector3.Distance(jointPositionLeftKnee, jointPositionLeftHip);
-            float distanceBetweenEndHipWho = Vector3.Distance(jointPositionLeft, jointPositionLeftHip);
-            pos = (distanceBetweenEndHipWho) / (distanceBetweenJointsWho);
+            float completeDistance = Vector3.Distance(jointPositionLeft, jointPositionLeftKnee) + Vector3.Distance(jointPositionLeftKnee, jointPositionLeftHip);
+            float thisDistance = Vector3.Distance(jointPositionLeft, jointPositionLeftHip);
+            percent = (thisDistance) / (completeDistance);
         }
         // Two phases: first the leg bends below percentRetracted, which arms the turn and records
         // which leg it is, then it stretches above percentStreched, which spins the pipe. Without
         // the first phase a leg held straight would keep spinning.
         if (_testingLeftFoot.HasValue)
         {
-            if (pos > percentStreched)
+            if (percent > percentStreched)
             {
                 _currentPipe.TrySpin(_testingLeftFoot.Value);
                 _selectionTimer = selectionTimerDefault;
@@ -202,7 +202,7 @@ public class SisTratRaycaster : LocalMonoBehaviour
         }
         else
         {
-            if (pos < percentRetracted)
+            if (percent < percentRetracted)
             {
                 // true means the left ankle is higher, and that later turns the pipe clockwise.
                 _testingLeftFoot = jointPositionRight.y < jointPositionLeft.y;

@@ -265,24 +265,24 @@ public class TutorialController : LocalMonoBehaviour
     SkipDialogueBtn.gameObject.SetActive(true);
 
     ///Carrega os Sprites dos personagens
-    Sprite[] retraits = Resources.LoadAll<Sprite>("ArtsContents/Personagens/Retratos/TEX_Retratos");
-    Sprite[] charsSprites = Resources.LoadAll<Sprite>("ArtsContents/Personagens/Retratos/TEX_Personagens");
+    Sprite[] retratos = Resources.LoadAll<Sprite>("ArtsContents/Personagens/Retratos/TEX_Retratos");
+    Sprite[] personagens = Resources.LoadAll<Sprite>("ArtsContents/Personagens/Retratos/TEX_Personagens");
 
     ///Atribui-os a um array
     charSprites = new Sprite[10];
     // Each slot is indexed by the CharTalking value, so the enum values must stay below the array
     // length of 10. The sheet order of TEX_Retratos and TEX_Personagens must match these indices,
     // and a sheet with fewer sprites throws here.
-    charSprites[(int)CharTalking.Cavaleira1]      = retraits[0];
-    charSprites[(int)CharTalking.Cavaleira2]      = retraits[1];
-    charSprites[(int)CharTalking.Liliana]         = retraits[2];
-    charSprites[(int)CharTalking.Pintamonstro]    = retraits[3];
-    charSprites[(int)CharTalking.Shimazu]         = charsSprites[0];
-    charSprites[(int)CharTalking.Rock]            = charsSprites[1];
-    charSprites[(int)CharTalking.Kazuko]          = charsSprites[2];
-    charSprites[(int)CharTalking.Bell]            = charsSprites[3];
-    charSprites[(int)CharTalking.Leild]           = charsSprites[4];
-    charSprites[(int)CharTalking.Narrador]        = charsSprites[5];
+    charSprites[(int)CharTalking.Cavaleira1]      = retratos[0];
+    charSprites[(int)CharTalking.Cavaleira2]      = retratos[1];
+    charSprites[(int)CharTalking.Liliana]         = retratos[2];
+    charSprites[(int)CharTalking.Pintamonstro]    = retratos[3];
+    charSprites[(int)CharTalking.Shimazu]         = personagens[0];
+    charSprites[(int)CharTalking.Rock]            = personagens[1];
+    charSprites[(int)CharTalking.Kazuko]          = personagens[2];
+    charSprites[(int)CharTalking.Bell]            = personagens[3];
+    charSprites[(int)CharTalking.Leild]           = personagens[4];
+    charSprites[(int)CharTalking.Narrador]        = personagens[5];
 
     int maxLenImages = 0;
 
@@ -404,24 +404,24 @@ public class TutorialController : LocalMonoBehaviour
     if (!isPlaying) return;
     Dictionary<int, TutorialEvent> eventsToLoad = new Dictionary<int, TutorialEvent>();
 
-    int count = 0;
+    int stepIndex = 0;
     foreach (var template in Tutoriais)
     {
       // Collects, per step, the event types that also have a registered TutorialEvent. A step
       // listing two of them keeps the first.
-      var evnt = template.Events.Where(x => events.Select(z => z.Type).Contains(x)).ToList();
-      if (evnt != null)
+      var registeredTypes = template.Events.Where(x => events.Select(z => z.Type).Contains(x)).ToList();
+      if (registeredTypes != null)
       {
-        foreach (var ev in evnt)
+        foreach (var ev in registeredTypes)
         {
           // The key is the step index, so the later search can find events belonging to steps not
           // yet reached.
-          if (!eventsToLoad.ContainsKey(count))
-            eventsToLoad.Add(count, events.FirstOrDefault(x => x.Type == ev));
+          if (!eventsToLoad.ContainsKey(stepIndex))
+            eventsToLoad.Add(stepIndex, events.FirstOrDefault(x => x.Type == ev));
         }
       }
 
-      count++;
+      stepIndex++;
     }
 
     // Picks the first registered event at or after the current step and lets it run OnSkip before
@@ -528,92 +528,92 @@ public class TutorialController : LocalMonoBehaviour
 
     for (var i = 0; i < Images.Length; i++)
     {
-      RectTransform Image, Mask;
+      RectTransform rectImage, rectMask;
 
       // Screen-space steps use the VP pool and world-space steps the W pool, both indexed by i, so
       // the same slot can be used from either pool.
       if (!Images[i].InWorldPosition)
       {
-        Image = rectImages[i];
-        Mask = rectMasks[i];
+        rectImage = rectImages[i];
+        rectMask = rectMasks[i];
       }
       else
       {
-        Image = rectImagesWorld[i];
-        Mask = rectMasksWorld[i];
+        rectImage = rectImagesWorld[i];
+        rectMask = rectMasksWorld[i];
       }
 
-      Image.gameObject.SetActive(true);
-      Mask.gameObject.SetActive(true);
+      rectImage.gameObject.SetActive(true);
+      rectMask.gameObject.SetActive(true);
 
-      rectTransforms.Add(Image);
-      rectTransforms.Add(Mask);
+      rectTransforms.Add(rectImage);
+      rectTransforms.Add(rectMask);
 
-      Image.GetComponent<Image>().sprite = ImagesHolderSprites[(int)Images[i].ImageMaskType];
+      rectImage.GetComponent<Image>().sprite = ImagesHolderSprites[(int)Images[i].ImageMaskType];
 
       // Each image gets its own material copy so setting a mask texture does not change the shared
       // material used by other slots. A new copy is made every step.
-      var oldMtl = Mask.GetComponent<Image>().material;
+      var oldMtl = rectMask.GetComponent<Image>().material;
       var mtlDuplicate = Instantiate(oldMtl);
       mtlDuplicate.mainTexture = ImagesHolderMasks[(int)Images[i].ImageMaskType];
       mtlDuplicate.name = "(instance)MTL_Mask_" + i;
 
-      Mask.GetComponent<Image>().material = mtlDuplicate;
+      rectMask.GetComponent<Image>().material = mtlDuplicate;
       // The copy made for an earlier step is destroyed; the shared material is kept.
       if (oldMtl.name.StartsWith("(instance)"))
         Destroy(oldMtl);
-      Mask.anchoredPosition = Image.anchoredPosition = Images[i].ImagePosition;
+      rectMask.anchoredPosition = rectImage.anchoredPosition = Images[i].ImagePosition;
       // Moves the image to z = -1, in front of its mask.
-      Image.localPosition = new Vector3(Image.localPosition.x, Image.localPosition.y, -1);
-      Mask.sizeDelta = Image.sizeDelta = Images[i].ImageSize;
+      rectImage.localPosition = new Vector3(rectImage.localPosition.x, rectImage.localPosition.y, -1);
+      rectMask.sizeDelta = rectImage.sizeDelta = Images[i].ImageSize;
 
       if (!Images[i].InWorldPosition)
       {
         switch (Images[i].ImageAnchor)
         {
           case ImageAnchor.LowerLeft:
-            Image.anchorMin = Image.anchorMax = Vector2.zero;
-            Mask.anchorMin = Mask.anchorMax = Vector2.zero;
+            rectImage.anchorMin = rectImage.anchorMax = Vector2.zero;
+            rectMask.anchorMin = rectMask.anchorMax = Vector2.zero;
             break;
           case ImageAnchor.LowerCenter:
-            Image.anchorMin = Image.anchorMax = new Vector2(0.5f, 0.0f);
-            Mask.anchorMin = Mask.anchorMax = new Vector2(0.5f, 0.0f);
+            rectImage.anchorMin = rectImage.anchorMax = new Vector2(0.5f, 0.0f);
+            rectMask.anchorMin = rectMask.anchorMax = new Vector2(0.5f, 0.0f);
             break;
           case ImageAnchor.LowerRight:
-            Image.anchorMin = Image.anchorMax = new Vector2(1f, 0.0f);
-            Mask.anchorMin = Mask.anchorMax = new Vector2(1f, 0.0f);
+            rectImage.anchorMin = rectImage.anchorMax = new Vector2(1f, 0.0f);
+            rectMask.anchorMin = rectMask.anchorMax = new Vector2(1f, 0.0f);
             break;
           case ImageAnchor.UpperLeft:
-            Image.anchorMin = Image.anchorMax = new Vector2(0.0f, 1f);
-            Mask.anchorMin = Mask.anchorMax = new Vector2(0.0f, 1f);
+            rectImage.anchorMin = rectImage.anchorMax = new Vector2(0.0f, 1f);
+            rectMask.anchorMin = rectMask.anchorMax = new Vector2(0.0f, 1f);
             break;
           case ImageAnchor.UpperCenter:
-            Image.anchorMin = Image.anchorMax = new Vector2(0.5f, 1f);
-            Mask.anchorMin = Mask.anchorMax = new Vector2(0.5f, 1f);
+            rectImage.anchorMin = rectImage.anchorMax = new Vector2(0.5f, 1f);
+            rectMask.anchorMin = rectMask.anchorMax = new Vector2(0.5f, 1f);
             break;
           case ImageAnchor.UpperRight:
-            Image.anchorMin = Image.anchorMax = Vector2.one;
-            Mask.anchorMin = Mask.anchorMax = Vector2.one;
+            rectImage.anchorMin = rectImage.anchorMax = Vector2.one;
+            rectMask.anchorMin = rectMask.anchorMax = Vector2.one;
             break;
           case ImageAnchor.MiddleLeft:
-            Image.anchorMin = Image.anchorMax = new Vector2(0.0f, 0.5f);
-            Mask.anchorMin = Mask.anchorMax = new Vector2(0.0f, 0.5f);
+            rectImage.anchorMin = rectImage.anchorMax = new Vector2(0.0f, 0.5f);
+            rectMask.anchorMin = rectMask.anchorMax = new Vector2(0.0f, 0.5f);
             break;
           case ImageAnchor.MiddleCenter:
-            Image.anchorMin = Image.anchorMax = new Vector2(0.5f, 0.5f);
-            Mask.anchorMin = Mask.anchorMax = new Vector2(0.5f, 0.5f);
+            rectImage.anchorMin = rectImage.anchorMax = new Vector2(0.5f, 0.5f);
+            rectMask.anchorMin = rectMask.anchorMax = new Vector2(0.5f, 0.5f);
             break;
           case ImageAnchor.MiddleRight:
-            Image.anchorMin = Image.anchorMax = new Vector2(1f, 0.5f);
-            Mask.anchorMin = Mask.anchorMax = new Vector2(1f, 0.5f);
+            rectImage.anchorMin = rectImage.anchorMax = new Vector2(1f, 0.5f);
+            rectMask.anchorMin = rectMask.anchorMax = new Vector2(1f, 0.5f);
             break;
           default:
             break;
         }
       }
 
-      Image.localScale = Vector3.one;
-      Mask.localScale = Vector3.one;
+      rectImage.localScale = Vector3.one;
+      rectMask.localScale = Vector3.one;
 
       var imgRef = ImagesReferences.FirstOrDefault(x => x.ImageType == Images[i].ImageType);
       if (imgRef != null)
@@ -687,18 +687,18 @@ public class TutorialController : LocalMonoBehaviour
       {
         // When a portrait is shown with a lower box, the skip button goes to the top-right (90% of
         // the viewport in x and y) so it stays clear of the box.
-        Vector3 vector = Camera.main.ViewportToScreenPoint(new Vector3(0.9f, 0.9f, 0));
-        skipBtnRect.position = new Vector2(vector.x, vector.y);
+        Vector3 screenPoint = Camera.main.ViewportToScreenPoint(new Vector3(0.9f, 0.9f, 0));
+        skipBtnRect.position = new Vector2(screenPoint.x, screenPoint.y);
       }
       else
       {
-        Vector3 vector = Camera.main.ViewportToScreenPoint(new Vector3(0.9f, 0.1f, 0));
-        skipBtnRect.position = new Vector2(vector.x, vector.y);
+        Vector3 screenPoint = Camera.main.ViewportToScreenPoint(new Vector3(0.9f, 0.1f, 0));
+        skipBtnRect.position = new Vector2(screenPoint.x, screenPoint.y);
       }
     }
     else {
-      Vector3 vector = Camera.main.ViewportToScreenPoint(new Vector3(0.9f, 0.1f, 0));
-      skipBtnRect.position = new Vector2(vector.x, vector.y);
+      Vector3 screenPoint = Camera.main.ViewportToScreenPoint(new Vector3(0.9f, 0.1f, 0));
+      skipBtnRect.position = new Vector2(screenPoint.x, screenPoint.y);
     }
 
     BoxHolder.sizeDelta = BoxSize;
