@@ -191,8 +191,7 @@ public class G5FontesDePoluicaoController : MiniGameController
         }
 
 
-        // 20.2 and 7 as floats, then 60 and 80 as ints, are the scoring parameters for this game;
-        // G6 uses its own set.
+        // 20.2, 7, 60 and 80 are the scoring parameters for this game; G6 uses its own set.
         score = new ScoreManager(new ScoreConfig(20.2f, 7f, 60, 80, false), this);
 
         _objectsToSpawn = Resources.LoadAll<FontesPoluicaoObject>("ArtsContents/MiniGames/G5 - Fontes de Poluicao/Prefabs/GameObjects/");
@@ -342,7 +341,7 @@ public class G5FontesDePoluicaoController : MiniGameController
     public void PrepareThrow(FontesPoluicaoObject obj)
     {
         _objToThrow = obj;
-        // Slows time to 0.1 while aiming; the call that restores it is in code not shown here.
+        // Slows time to 0.1 while aiming; FontesPoluicaoObject.Throw restores it.
         timeController.SetTimeScale(0.1f);
     }
     #endregion
